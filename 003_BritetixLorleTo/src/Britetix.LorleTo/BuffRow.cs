@@ -1,0 +1,11 @@
+namespace Britetix.LorleTo
+{
+	using System.Windows.Forms;
+
+	public class BuffRow
+	{
+		public BuffRow()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Britetix.LorleTo
+{
+    public class VXSounds
+    {
+        public VXSounds()
+        {
+        }
+    }
+}
