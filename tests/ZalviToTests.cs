@@ -1,0 +1,144 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using Xunit;
+using ZalviTo;
+
+namespace ArchamonTests
+{
+    public class NLTextsTests
+    {
+        [Fact]
+        public void PathRulesSplitAndCombineWindowsPaths()
+        {
+            Assert.Equal(@"C:\hra\data", NLTexts.GetOnlyPath("C:/hra/data/mapa.v3d"));
+            Assert.Equal("mapa.v3d", NLTexts.GetOnlyFile(@"C:\hra\data\mapa.v3d"));
+            Assert.Equal(string.Empty, NLTexts.GetOnlyFile("mapa.v3d"));
+            Assert.Equal("tga", NLTexts.GetExt("Hrad.TGA"));
+            Assert.Equal(@"data\a.tga", NLTexts.GetRelativeFile(@"C:\hra\", @"C:\hra\data\a.tga"));
+            Assert.Equal(@"C:\hra\data\a.tga", NLTexts.PathCombine(@"C:\hra\data\", @"\a.tga"));
+            Assert.Equal(@"C:\hra\saves\a.dat", NLTexts.PathCombine(@"C:\hra\data", @"..\saves\a.dat"));
+            Assert.Equal(@"C:\hra\a.dat", NLTexts.PathCombine("C:/hra", "~/a.dat"));
+            Assert.Equal("hrad_small.jpg", NLTexts.AddToFileName("hrad.jpg", "_small"));
+            Assert.Equal("hrad", NLTexts.AddToFileName("hrad", "_small"));
+            Assert.Equal("http://x.cz/a", NLTexts.CleanUrl("http://x.cz/a?b=1"));
+        }
+
+        [Fact]
+        public void GetBetweenTakesTextAndCanRemoveIt()
+        {
+            string s = "a[int]b";
+            Assert.Equal("int", NLTexts.GetBetween(ref s, "[", "]", false, true));
+            Assert.Equal("ab", s);
+            s = "x<b>y</b>z";
+            Assert.Equal("<b>y</b>", NLTexts.GetBetween(ref s, "<b>", "</b>", true, false));
+            Assert.Equal("x<b>y</b>z", s);
+            Assert.Equal(string.Empty, NLTexts.GetBetween(ref s, "{", "}", false, true));
+        }
+
+        [Fact]
+        public void TextRulesCountListAndClean()
+        {
+            Assert.Equal("Zlutoucky kun upel", NLTexts.ToCestina("Žluťoučký kůň úpěl"));
+            Assert.Equal(3, NLTexts.GetCountInText("aaa", "a"));
+            Assert.Equal(0, NLTexts.GetCountInText("abc", "x"));
+            Assert.Equal(new ArrayList { "1", "2" }, NLTexts.GetItemsInText("<1><2><", "<", ">"));
+            Assert.Equal("ab", NLTexts.RemoveEnd("abcd", 2));
+            Assert.Equal("a", NLTexts.RemoveEnd("a", 5));
+            Assert.Equal("ab", NLTexts.RemoveWebRems("a<!-- x -->b", false));
+            Assert.True(NLTexts.IsBetween("x(abc)y", "(", ")", 2, 2));
+            Assert.False(NLTexts.IsBetween("xabc)y", "(", ")", 2, 2));
+            Assert.Equal(new ArrayList { "a", "b" }, NLTexts.ConvertStrToList("a\r\nb"));
+        }
+    }
+
+    public class NameListAndWebTests
+    {
+        [Fact]
+        public void NameListKeepsItemsByIdAndClones()
+        {
+            NameList nl = new NameList();
+            nl.Add("font", 1);
+            nl.Add("big", 2);
+            Assert.True(nl.ContainsId("big"));
+            Assert.Equal(2, nl["big"]);
+            nl.SetItem("big", 3);
+            Assert.Equal(3, nl.GetItem("big"));
+            NameList copy = nl.Clone();
+            nl.RemoveById("big");
+            Assert.False(nl.ContainsId("big"));
+            Assert.True(copy.ContainsId("big"));
+        }
+
+        [Fact]
+        public void UrlComposeReplacesOrAddsParameter()
+        {
+            Assert.Equal("a.aspx?id=2&x=1", NLWeb.UrlCompose("a.aspx?id=1&x=1", "id", 2));
+            Assert.Equal("a.aspx?id=1&y=5", NLWeb.UrlCompose("a.aspx?id=1", "y=5"));
+            Assert.Equal("a.aspx?y=5", NLWeb.UrlCompose("a.aspx", "y=5"));
+            Assert.Equal("a.aspx?id=1", NLWeb.UrlCompose("a.aspx?id=1", ""));
+        }
+    }
+
+    public class NLSqlHelperTests
+    {
+        [Fact]
+        public void WhereListJoinsAndTrimsTheSeparator()
+        {
+            Assert.Equal("id=1 OR id=2", NLSql.WhereList(new ArrayList { "1", "2" }, "id={0} OR "));
+        }
+
+        [Fact]
+        public void GetFromArrayTableTypesColumnsAndFillsMissingValues()
+        {
+            ArrayList rows = new ArrayList { new ArrayList { "Hrad", 5 }, new ArrayList { "Pila" } };
+            DataTable dt = NLSql.GetFromArrayTable(rows, "nazev;pocet[int]", ";");
+            Assert.Equal(typeof(int), dt.Columns["pocet"].DataType);
+            Assert.Equal(5, dt.Rows[0]["pocet"]);
+            Assert.Equal(0, dt.Rows[1]["pocet"]);
+            Assert.Equal(2, NLSql.GetFromArrayDataView(rows, "nazev;pocet[int]", ";").Count);
+        }
+
+        [Fact]
+        public void DecimalFromSPResultFallsBackToDefault()
+        {
+            Assert.Equal(7m, NLSql.GetDecimalFromSPResult(new ArrayList { new ArrayList { "7" } }, 1m));
+            Assert.Equal(1m, NLSql.GetDecimalFromSPResult(new ArrayList(), 1m));
+        }
+
+        [Fact]
+        public void EmptyConnectionStringIsRefused()
+        {
+            NLSql.ConnectionString = string.Empty;
+            Exception ex = Assert.ThrowsAny<Exception>(() => NLSql.Select("SELECT 1"));
+            Assert.Contains("ConnectionsString", ex.Message);
+        }
+    }
+
+    public class NLFilesAndCryptsTests
+    {
+        [Fact]
+        public void BinaryFileRoundTrip()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "nlfiles_" + Guid.NewGuid() + ".dat");
+            NLFiles.SaveBinaryFile(file, new ArrayList { "hrad", 12 });
+            ArrayList back = (ArrayList)NLFiles.LoadBinaryFile(file);
+            File.Delete(file);
+            Assert.Equal(new ArrayList { "hrad", 12 }, back);
+        }
+
+        [Fact]
+        public void CryptIsDeterministicAndDecrypts()
+        {
+            NLCrypts nc = new NLCrypts();
+            nc.MyVector = "vektor";
+            string a = nc.Crypt("heslo", "klic", string.Empty);
+            Assert.NotEqual("heslo", a);
+            Assert.Equal(a, nc.Crypt("heslo", "klic", string.Empty));
+            Assert.NotEqual(a, nc.Crypt("heslo", "jiny", string.Empty));
+            Assert.Equal("heslo", nc.Decrypt(a, "klic", string.Empty));
+            Assert.ThrowsAny<Exception>(() => nc.Decrypt(a, "jiny", string.Empty));
+        }
+    }
+}
