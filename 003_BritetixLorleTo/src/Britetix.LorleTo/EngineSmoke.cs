@@ -175,6 +175,25 @@ namespace Britetix.LorleTo
         private int smokeSpeed;
         private VXTexture[] texs;
 
+        public VXSmokeEngine(VXTexture[] texs)
+        {
+            this.texs = texs;
+            this.oneSmokes = new ArrayList();
+            this.rndSmoke = new Random();
+            this.EnableSmoking = true;
+            this.Vitr = new Vector3(0, 0.02f, 0);
+            this.TransDownSpeed = 1;
+            this.StartSize = 0.1f;
+            this.StartTrans = 255;
+            this.CreateSpeed = 5;
+            this.SizingSpeed = 0.02f;
+            this.RotatingSpeed = 0.001f;
+            this.timerSmoke = new Timer();
+            this.timerSmoke.Tick += new EventHandler(timerSmoke_Tick);
+            this.SetSmokeSpeed(50);
+            this.timerSmoke.Start();
+        }
+
         /// <summary>
         /// Nastavi jak castym timerem se budou refreshovat pozice smoku.
         /// </summary>

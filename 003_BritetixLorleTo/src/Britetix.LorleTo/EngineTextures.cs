@@ -59,6 +59,19 @@ namespace Britetix.LorleTo
         public System.Drawing.Size TextureSize
         {
             get { return textureSize; }
+            set { textureSize = value; }
+        }
+
+        public VXTexture(Texture texture, string fileName, VXTexStores store)
+        {
+            this.TextureImage = texture;
+            this.Filename = fileName;
+            this.FilenameOnly = NLTexts.GetOnlyFile(fileName);
+            if (this.FilenameOnly == string.Empty)
+                this.FilenameOnly = fileName;
+            this.Type = store;
+            if (texture != null)
+                this.textureSize = VXTextureEngine.GetTextureSize(texture);
         }
 
         /// <summary>

@@ -40,6 +40,7 @@ namespace Britetix.LorleTo
 		public static Vector3 cam = new Vector3(0,0,0);				//cam
 		public static Vector3 camBill = new Vector3(0,0,0);			//pozice ve 3d kterou staci predat bills
 		public static bool SpriteOn=false;				//sprity na obrazovce?
+		public static float ScreenRatio=1f;				//pomer back bufferu vuci oknu (souradnice mysi)
 		private static Random myRnd=null;				//generator
 
 		/// <summary>
@@ -447,7 +448,11 @@ namespace Britetix.LorleTo
 		/// <summary>
 		/// Draw specific sprite
 		/// </summary>
-		public static void DrawSprite(Microsoft.DirectX.Direct3D.Texture tex, float x,float y,int w,int h,System.Drawing.Size origSize, byte transparent)
+		public static void DrawSprite(Microsoft.DirectX.Direct3D.Texture tex, float x,float y,int w,int h,System.Drawing.Size origSize)
+		{
+			DrawSprite(tex,x,y,w,h,origSize,255);
+		}
+		public static void DrawSprite(Microsoft.DirectX.Direct3D.Texture tex, float x,float y,int w,int h,System.Drawing.Size origSize, int transparent)
 		{
 			System.Drawing.Color col=System.Drawing.Color.FromArgb(transparent,255,255,255);
 			
@@ -461,7 +466,7 @@ namespace Britetix.LorleTo
 			System.Drawing.Point.Empty,0,new System.Drawing.Point(x_r,y_r),col);
 		}
 
-		public static void DrawSpritePartVX(VXTexture tex, float x,float y,int w,int h,int fromX,int fromY, System.Drawing.Size outXY, byte transparent)
+		public static void DrawSpritePartVX(VXTexture tex, float x,float y,int w,int h,int fromX,int fromY, System.Drawing.Size outXY, int transparent)
 		{
 			System.Drawing.Color col=System.Drawing.Color.FromArgb(transparent,255,255,255);
 			
@@ -489,7 +494,7 @@ namespace Britetix.LorleTo
 		/// <summary>
 		/// Draw VX 2D core
 		/// </summary>
-		public static void DrawSpriteVX(VXTexture tex, float x,float y,int w,int h,byte transparent)
+		public static void DrawSpriteVX(VXTexture tex, float x,float y,int w,int h,int transparent)
 		{
 			DrawSprite(tex.TextureImage,x,y,w,h,tex.TextureSize,transparent);
 		}
@@ -627,6 +632,13 @@ namespace Britetix.LorleTo
 			return VXTextureEngine.AddTexture(store,loader,fileName,mode,VXTextureDetail.High,true);
 		}
 		/// <summary>
+		/// Add single auto JPG/TGA texture - Packed
+		/// </summary>
+		public static int AddTexture(VXTexStores store, VXPackLoader loader, string fileName)
+		{
+			return VXTextureEngine.AddTexture(store,loader,fileName,VXTextureEngine.GetTexMode(fileName),VXTextureDetail.High,false);
+		}
+		/// <summary>
 		/// Add single texture - Packed
 		/// </summary>
 		public static int AddTexture(VXTexStores store, VXPackLoader loader, string fileName, VXTexModes mode)
@@ -644,6 +656,6 @@ namespace Britetix.LorleTo
 
 	public enum VXRenderQuality:int
 	{
-		High, Medium, Low
+		High, Medium, Low, Normal=Medium, LIGHT=Low
 	}
 }

@@ -7,6 +7,11 @@ namespace Britetix.LorleTo.Objects
 		Triangles=2,	//Non-Index Buffer rendering - Verts
 		TexturedTriangles=3, //VertsColoredTex
 		SuperVertex=4, //VertsEX
-		Mesh=5			//Mesh
+		Mesh=5,			//Mesh
+		VERTEXBUFFER=IndexBuffer, SOLID=Mesh
+	}
+	public enum VXColorEffects:int
+	{
+		None, AddColor, SubstractColor, MultiplyColor
 	}
 }

@@ -14,6 +14,19 @@ namespace Britetix.LorleTo.Objects
 		internal int StartTextures;
 		private ArrayList objs;
 
+		public ObjModel(float x, float y, float z)
+		{
+			device = World.dev_render;
+			objs = new ArrayList();
+			BillIndexes = new ArrayList();
+			SetPosition(x, y, z);
+			Position = new Vector3(x, y, z);
+			ObjScale = 1;
+			transmatrix = Matrix.Identity;
+			Inited = true;
+			base.Visible = true;
+		}
+
 		public void AddTextureObj(ObjTexture uo)
 		{
 			objs.Add(uo);

@@ -74,6 +74,10 @@ namespace Britetix.LorleTo
 			texs[useId]=VXTextureEngine.LoadTexture(file,loader,VXTextureEngine.GetTexMode(file));
 			return useId;
 		}
+		public void AddMenuTextures(string fileBack,string fileBorder)
+		{
+			AddMenuTextures(fileBack,fileBorder,null);
+		}
 		public void AddMenuTextures(string fileBack,string fileBorder,VXPackLoader loader)
 		{
 			if (texs==null) texs=new VXTexture[5];
@@ -170,6 +174,27 @@ namespace Britetix.LorleTo
 		#region Public generator for controls
 		Rectangle lastDesk;
 		public void ClearDesk() { lastDesk=Rectangle.Empty;}
+		/// <summary>
+		/// Deska (podklad) pro dalsi ovladaci prvky, ty se pak umistuji relativne k ni
+		/// </summary>
+		/// <param name="texSize">Velikost dlazdice</param>
+		/// <param name="x">Pozice x nebo int.MinValue na stred</param>
+		/// <param name="y">Pozice y nebo int.MinValue na stred</param>
+		/// <param name="width">Sirka v dlazdicich</param>
+		/// <param name="height">Vyska v dlazdicich</param>
+		public void AddDesk(string ID,int texSize,int x,int y,int width,int height,bool texFull)
+		{
+			if (editForm==null) return;
+			VXDesk desk=new VXDesk(this,ID,texSize,x,y,width,height,texFull);
+			desk.MenuLevel=editForm.MenuLevel;
+			editForm.Controls.Add(desk);
+			lastDesk=new Rectangle(desk.Left,desk.Top,desk.Width,desk.Height);
+		}
+		public void AddButton(string ID,string text,string font,int imageBack,
+			int x,int y,int width,int height)
+		{
+			AddButton(ID,text,font,imageBack,x,y,width,height,true);
+		}
 		/// <summary>
 		/// Button
 		/// </summary>
@@ -281,6 +306,10 @@ namespace Britetix.LorleTo
 			label.menu=this;
 			label.OnlyOneClick=OnlyOneClick;
 			editForm.Controls.Add(label);
+		}
+		public void AddLabel(string ID,string text,string font,int x,int y)
+		{
+			AddLabel(ID,text,font,x,y,x==int.MinValue || y==int.MinValue);
 		}
 		VXControl FindControl(string ID)
 		{

@@ -19,6 +19,33 @@ namespace Britetix.LorleTo
 		Size szTex;
 		bool texFull;
 		#endregion
+		#region Constructors
+		/// <summary>
+		/// Deska z dlazdic textury menu (texs[0] pozadi, texs[1] okraje)
+		/// </summary>
+		/// <param name="texSize">Velikost dlazdice</param>
+		/// <param name="x">Pozice x nebo int.MinValue na stred obrazovky</param>
+		/// <param name="y">Pozice y nebo int.MinValue na stred obrazovky</param>
+		/// <param name="width">Sirka v dlazdicich</param>
+		/// <param name="height">Vyska v dlazdicich</param>
+		/// <param name="texFull">Pozadi jednou texturou pres celou desku</param>
+		public VXDesk(VXMenu menu,string ID,int texSize,int x,int y,int width,int height,bool texFull)
+		{
+			this.menu=menu;
+			BaseId=ID;
+			tex_size=texSize;
+			menuWidth=width;
+			menuHeight=height;
+			szTex=new Size(texSize,texSize);
+			this.texFull=texFull;
+			Width=width*texSize;
+			Height=height*texSize;
+			Left=(x==int.MinValue) ? World.ScreenW/2-Width/2 : x;
+			Top=(y==int.MinValue) ? World.ScreenH/2-Height/2 : y;
+			ShowSize=new Size(Width,Height);
+			ShowLoc=new Point(Left,Top);
+		}
+		#endregion
 		#region Override render function's !!!
 		public override void Render()
 		{

@@ -6,6 +6,34 @@ namespace Britetix.LorleTo.Objects {
         public float BilboWidth, BilboHeight;
         private Vector3 scaleVec;
 
+        public ObjBill(VXTexture texture, float x, float y, float z, float width, float height)
+            : this(texture, x, y, z, width, height, 255) {
+        }
+        public ObjBill(VXTexture texture, float x, float y, float z, float width, float height, byte transparency) {
+            device = World.dev_render;
+            vertexFormat = CustomVertex.PositionColoredTextured.Format;
+            SetMyTexture(texture);
+            SetBillboardTexture(texture);
+            SetPosition(x, y, z);
+            Center = new Vector3(x, y, z);
+            BilboWidth = width;
+            BilboHeight = height;
+            Transparency = transparency;
+            ScaleBill = new Vector2(1, 1);
+            txp = GetTexPlaceDefault();
+            int c = System.Drawing.Color.White.ToArgb();
+            billVertex = new SuperVertex();
+            billVertex.verts = new CustomVertex.PositionColoredTextured[] { // dva trojuhelniky: dole, nahore
+                new CustomVertex.PositionColoredTextured(x - width, y - height, z, c, 0, 1),
+                new CustomVertex.PositionColoredTextured(x + width, y - height, z, c, 1, 1),
+                new CustomVertex.PositionColoredTextured(x + width, y + height, z, c, 1, 0),
+                new CustomVertex.PositionColoredTextured(x + width, y + height, z, c, 1, 0),
+                new CustomVertex.PositionColoredTextured(x - width, y + height, z, c, 0, 0),
+                new CustomVertex.PositionColoredTextured(x - width, y - height, z, c, 0, 1) };
+            Inited = true;
+            Visible = true;
+        }
+
         public void SetAnimFrame(int frame) {
             int width = this.MyTexture.TextureSize.Width;
             int height = this.MyTexture.TextureSize.Height;
