@@ -136,6 +136,7 @@ namespace Microsoft.DirectX.DirectInput
                 case Keys.Prior: key = Key.PageUp; return true;
                 case Keys.Next: key = Key.PageDown; return true;
                 case Keys.Back: key = Key.BackSpace; return true;
+                case Keys.Return: key = Key.Return; return true;
                 case Keys.Add: key = Key.Add; return true;
                 case Keys.Subtract: key = Key.Subtract; return true;
             }

@@ -7,7 +7,7 @@ using Britetix.LorleTo;
 using Key = Microsoft.DirectX.DirectInput.Key;
 
 namespace Archamon{
-  public class ArchaControls{
+  public partial class ArchaControls{
 
     #region REFERENCE
     private Form form;

@@ -13,7 +13,7 @@ namespace Archamon{
       this.where = where;
       int x = where.X,y = where.Y;
       Mapa.GetOnlyMapXY(ref x,ref y);
-      this.whereMap = where;
+      this.whereMap = new Point(x,y);
     }
   }
 }

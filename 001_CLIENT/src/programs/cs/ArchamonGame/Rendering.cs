@@ -10,7 +10,7 @@ namespace Archamon {
     /// <summary>
     /// Summary description for Rendering.
     /// </summary>
-    public class Rendering {
+    public partial class Rendering {
         private Form formApp;
         internal ArchaEngine engine;
         internal ArchaControls ctrls;

@@ -5,8 +5,6 @@ namespace Archamon
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using Britetix.LorleTo;
-	using ArchamonGame;
-	using ArchamonControl;
 
 	/// <summary>
 	/// Ovládací formulář

@@ -1,0 +1,31 @@
+using System;
+using System.Drawing;
+using Microsoft.DirectX.Direct3D;
+using Britetix.LorleTo;
+
+namespace Archamon {
+    public partial class Rendering {
+        /// <summary>
+        /// Jeden snimek: mlha, teren a objekty (ArchaEngine), herni panel s datem a menu, info o bytosti, minimapa,
+        /// menu skladu, ladici informace, prechod (fading) a kurzor mysi.
+        /// </summary>
+        internal void RenderWorld() {
+            World.StartScene();
+            World.WorldProjection();
+            World.CountFPS();
+            if (mlha_now != null) {
+                VXLights.BackgroundColor = mlha_now.MlhaColor;
+                VXLights.SetFog(FogMode.Linear, mlha_now.MlhaVzdal / 2, mlha_now.MlhaVzdal, mlha_now.MlhaMasa);
+            }
+            engine.Render();
+            World.StartSprites();
+            DrawGameBar();
+            Menus.ShowMenu();
+            DrawInfo();
+            fadeSystem.ShowFading();
+            VXTexture cursor = World.Textures[Data.TexsBuffer[1]];
+            World.DrawSpriteVX(cursor, ctrls.menuMouseX, ctrls.menuMouseY, 32, 32, 255);
+            World.EndScene();
+        }
+    }
+}
