@@ -72,6 +72,15 @@ namespace Microsoft.DirectX.Direct3D
         {
             target = renderWindow;
             Reset(pars);
+            target.Resize += new EventHandler(target_Resize);
+        }
+
+        /// <summary>As Managed DirectX does: a resized window resets the back buffer, unless DeviceResizing cancels it.</summary>
+        private void target_Resize(object sender, EventArgs e)
+        {
+            CancelEventArgs args = new CancelEventArgs();
+            if (DeviceResizing != null) DeviceResizing(this, args);
+            if (!args.Cancel && target.ClientSize.Width > 0) Reset(lastPars);
         }
 
         public Viewport Viewport
@@ -80,8 +89,11 @@ namespace Microsoft.DirectX.Direct3D
         }
 
         /// <summary>Back buffer of the window's client size, or the full screen size asked for.</summary>
+        private PresentParameters[] lastPars;
+
         public void Reset(params PresentParameters[] pars)
         {
+            lastPars = pars;
             Size size = target.ClientSize;
             if (pars != null && pars.Length > 0 && !pars[0].Windowed && pars[0].BackBufferWidth > 0)
                 size = new Size(pars[0].BackBufferWidth, pars[0].BackBufferHeight);
@@ -186,10 +198,21 @@ namespace Microsoft.DirectX.Direct3D
         public void Dispose() { }
     }
 
+    public enum FX { None = 0 }
+
+    /// <summary>Effect stand-in: keeps the source, the technique and the values set; passes draw nothing.</summary>
     public class Effect : IDisposable
     {
         public readonly string Source;
+        public EffectHandle Technique;
+        private readonly System.Collections.Hashtable values = new System.Collections.Hashtable();
         private Effect(string source) { Source = source; }
+
+        public void SetValue(EffectHandle handle, Vector4 value) { values[handle.Name] = value; }
+        public int Begin(FX flags) { return 1; }
+        public void BeginPass(int pass) { }
+        public void EndPass() { }
+        public void End() { }
 
         /// <summary>Reads the effect file (compiling HLSL is the renderer's job, which is not here).</summary>
         public static Effect FromFile(Device device, string file, object include, string skipConstants, ShaderFlags flags, object pool)

@@ -214,7 +214,7 @@ namespace ArchamonTests
         /// </summary>
         private void RenderWorld()
         {
-            Device dev = World.dev_render;
+            Microsoft.DirectX.Direct3D.Device dev = World.dev_render;
 
             // Zacetek sceny
             World.StartScene();
