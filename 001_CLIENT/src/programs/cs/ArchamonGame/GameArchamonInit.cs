@@ -43,6 +43,7 @@ namespace Archamon {
             rendering = new Rendering(this);
             rendering.OnMenuClick += new EventHandler(rendering_OnMenuClick);
             rendering.OnPlayMenuClick += new EventHandler(rendering_OnPlayMenuClick);
+            rendering.InitObjects();
             fadeSystem = new VXFading();
             rendering.fadeSystem = fadeSystem;
             StartingGame();

@@ -6,7 +6,7 @@ using Britetix.LorleTo;
 namespace Archamon {
     public partial class Rendering {
         /// <summary>
-        /// Jeden snimek: mlha, teren a objekty (ArchaEngine), herni panel s datem a menu, info o bytosti, minimapa,
+        /// Jeden snimek: mlha, teren a objekty (ArchaEngine), zlaty bod pod mysi, herni panel s datem a menu, info o bytosti, minimapa,
         /// menu skladu, ladici informace, prechod (fading) a kurzor mysi.
         /// </summary>
         internal void RenderWorld() {
@@ -18,6 +18,9 @@ namespace Archamon {
                 VXLights.SetFog(FogMode.Linear, mlha_now.MlhaVzdal / 2, mlha_now.MlhaVzdal, mlha_now.MlhaMasa);
             }
             engine.Render();
+            pntGold.SetPosition(ctrls.NowPointMap.X, ctrls.NowPointMap.Y, ctrls.NowPointMap.Z);
+            pntGold.RotateAngles.Y += ctrls.pntGoldRotate;
+            pntGold.Render();
             World.StartSprites();
             DrawGameBar();
             Menus.ShowMenu();
