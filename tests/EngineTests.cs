@@ -226,8 +226,11 @@ namespace ArchamonTests
             menu.ShowMenu(1);                   // drzene tlacitko = jen jeden klik
             Assert.Equal(new ArrayList { "f:b" }, clicks);
             Assert.True(hovers.Contains("b"));
-            menu.ControllingMenu(15, 15, 1, 2);   // jina uroven menu se neovlada
-            Assert.Equal(1, menu.MenuLevelActive == 2 ? clicks.Count : 0);
+            menu.ControllingMenu(15, 15, 0, 1);
+            menu.ShowMenu(1);
+            menu.ControllingMenu(15, 15, 1, 2);   // klik pri jine aktivni urovni menu se nepocita
+            menu.ShowMenu(1);
+            Assert.Single(clicks);
         }
     }
 }

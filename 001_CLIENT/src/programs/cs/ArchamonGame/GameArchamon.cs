@@ -133,6 +133,7 @@ namespace Archamon {
         }
 
         private void ctrls_OnStartSystem(object sender, EventArgs e) {
+            if (bench == null) CreateBenchmark();
             bench.WorkingEvent_OnSystem(sender.ToString());
         }
 

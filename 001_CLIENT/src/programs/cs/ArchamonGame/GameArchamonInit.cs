@@ -8,7 +8,7 @@ using ZalviTo;
 namespace Archamon {
     public partial class GameArchamon {
         /// <summary>
-        /// Inicializace: okno, zarizeni (video, klavesnice, mys), World, fonty, textury, efekt, Rendering, hra, benchmark a casovace.
+        /// Inicializace: okno, zarizeni (video, klavesnice, mys), World, fonty, textury, efekt, Rendering, hra a casovace.
         /// </summary>
         private void Init() {
             InitializeComponent();
@@ -47,14 +47,20 @@ namespace Archamon {
             fadeSystem = new VXFading();
             rendering.fadeSystem = fadeSystem;
             StartingGame();
+            rendering.StartTimers();
+            fadeSystem.StartFading(Color.Black, true);
+            floader.Close();
+        }
+
+        /// <summary>
+        /// Benchmark vznika az s prvnim jeho prikazem (do te doby prepinani obrazovky nevypina ovladani).
+        /// </summary>
+        private void CreateBenchmark() {
             bench = new Benchmark(ctrls, devVideo);
             bench.InitBenchmark();
             bench.OnBenchEnding += new EventHandler(bench_OnBenchEnding);
             bench.OnSwitchScreen += new EventHandler(bench_OnSwitchScreen);
             rendering.bench = bench;
-            rendering.StartTimers();
-            fadeSystem.StartFading(Color.Black, true);
-            floader.Close();
         }
     }
 }
