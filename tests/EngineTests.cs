@@ -131,6 +131,48 @@ namespace ArchamonTests
         }
     }
 
+    public class ModelTests
+    {
+        [Fact]
+        public void SavedModelLoadsAsQuadsAndSuperVertexPerTexture()
+        {
+            World.dev_render = null;
+            Bitmap b = new Bitmap(4, 4);
+            using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Red);
+            VXTexture t = VXTextureEngine.LoadTextureFromImage(b);
+            ModelItem m = new ModelItem();
+            m.texturesData = new ArrayList();
+            m.texturesNext = new ArrayList();
+            TextureSaveItem ts = new TextureSaveItem();
+            ts.index = 7;
+            ts.textureData = VXTextureEngine.__GetTextureStream(t.TextureImage, true).ToArray();
+            m.texturesData.Add(ts);
+            m.uniObjsSaved = new ArrayList();
+            for (int q = 0; q < 2; q++)
+            {
+                TextureObjSave s = new TextureObjSave();
+                for (int i = 0; i < 4; i++) s.body[i] = new MyVector3(i, q, 0);
+                foreach (float f in ObjBase.GetTexPlaceDefault()) s.arrayData.Add(f);
+                s.texture = 7;
+                s.visible = true;
+                m.uniObjsSaved.Add(s);
+            }
+            VXTexture[] texs = null;
+            ObjModel om = VXModel.LoadObjectV3D(m, ref texs, VXTextureDetail.High, false);
+            Assert.Equal(2, om.GetObjs.Count);
+            ObjTexture o = (ObjTexture)om.GetObjs[1];
+            Assert.Same(texs[0], o.MyTexture);
+            Assert.Equal(1f, o.verts[2].Y);
+            Assert.Equal(new Size(4, 4), texs[0].TextureSize);
+
+            ObjXModel x = new ObjXModel(m, VXRenderTypes.SuperVertex, ref texs, VXTextureDetail.High);
+            Assert.Single(x.sverts);
+            Assert.Equal(12, x.sverts[0].verts.Length);
+            Assert.Equal(VXRenderTypes.SuperVertex, x.RenderType);
+            Assert.Equal(1f, x.sverts[0].verts[1].Tu);   // bod 2 ma misto textury (1, 0)
+        }
+    }
+
     public class PackTests
     {
         [Fact]

@@ -66,7 +66,7 @@ namespace Britetix.LorleTo
         {
             this.TextureImage = texture;
             this.Filename = fileName;
-            this.FilenameOnly = NLTexts.GetOnlyFile(fileName);
+            this.FilenameOnly = fileName == null ? null : NLTexts.GetOnlyFile(fileName);
             if (this.FilenameOnly == string.Empty)
                 this.FilenameOnly = fileName;
             this.Type = store;

@@ -47,11 +47,16 @@ namespace Britetix.LorleTo.Objects
 				sverts[i].IsAlpha = tex!=null && tex.IsAlpha;
 				sverts[i].material = World.MaterialDefault;
 			}
-			if(billboard!=0 && modelObj.BillIndexes!=null && billboard<=modelObj.BillIndexes.Count)
-				SetBillboardTexture(textures[(int)modelObj.BillIndexes[billboard-1]]);
 			__size = SuperVertex.GetVertexCount(sverts);
 			RenderType = VXRenderTypes.SuperVertex;
 			ComputeCenter();
+			if(billboard!=0 && modelObj.BillIndexes!=null && billboard<=modelObj.BillIndexes.Count)
+			{
+				// billboard modelu: ctverec ve stredu modelu
+				VXTexture bill = textures[(int)modelObj.BillIndexes[billboard-1]];
+				SetBillboardTexture(bill);
+				billVertex = new ObjBill(bill, Center.X, Center.Y, Center.Z, BilboWidth==0 ? 1 : BilboWidth, BilboHeight==0 ? 1 : BilboHeight).billVertex;
+			}
 			Inited = true;
 			Visible = true;
 		}
