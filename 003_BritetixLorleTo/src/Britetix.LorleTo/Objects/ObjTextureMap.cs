@@ -32,7 +32,8 @@ namespace Britetix.LorleTo.Objects
 		/// </summary>
 		public void AddMap()
 		{
-			int col = Color.FromArgb(osvit == 0 ? 255 : osvit, osvit == 0 ? 255 : osvit, osvit == 0 ? 255 : osvit).ToArgb();
+			int o = osvit == 0 ? 255 : osvit;	// bez osvitu plne svetlo
+			int col = Color.FromArgb(o, o, o).ToArgb();
 			for (int i = 0; i < 4; i++)
 			{
 				verts[foo + i] = new CustomVertex.PositionColoredTextured(bod[i].X, bod[i].Y, bod[i].Z, col, txp[i * 2], txp[i * 2 + 1]);
