@@ -37,11 +37,9 @@ namespace Microsoft.DirectX.Direct3D
         }
 
         /// <summary>Locks the 32-bit ARGB pixels; InternalData of the stream points at them until UnlockRectangle.</summary>
-        public unsafe GraphicsStream LockRectangle(int level, LockFlags flags)
+        public GraphicsStream LockRectangle(int level, LockFlags flags)
         {
-            locked = Image.LockBits(new Rectangle(0, 0, Image.Width, Image.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
-            long len = (long)locked.Stride * locked.Height;
-            return new GraphicsStream(new UnmanagedMemoryStream((byte*)locked.Scan0, len, len, FileAccess.ReadWrite), locked.Scan0);
+            return TextureLoader.Lock(Image, out locked);
         }
 
         public void UnlockRectangle(int level)
@@ -63,12 +61,11 @@ namespace Microsoft.DirectX.Direct3D
             get { SurfaceDescription d = new SurfaceDescription(); d.Width = Image.Width; d.Height = Image.Height; return d; }
         }
 
-        public unsafe GraphicsStream LockRectangle(LockFlags flags, out int pitch)
+        public GraphicsStream LockRectangle(LockFlags flags, out int pitch)
         {
-            locked = Image.LockBits(new Rectangle(0, 0, Image.Width, Image.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+            GraphicsStream gs = TextureLoader.Lock(Image, out locked);
             pitch = locked.Stride;
-            long len = (long)locked.Stride * locked.Height;
-            return new GraphicsStream(new UnmanagedMemoryStream((byte*)locked.Scan0, len, len, FileAccess.ReadWrite), locked.Scan0);
+            return gs;
         }
 
         public void UnlockRectangle()
@@ -86,6 +83,14 @@ namespace Microsoft.DirectX.Direct3D
         internal static string LocalPath(string path)
         {
             return path.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
+        /// <summary>Locks all 32-bit ARGB pixels of the image; the stream's InternalData points at them.</summary>
+        internal static unsafe GraphicsStream Lock(Bitmap image, out BitmapData locked)
+        {
+            locked = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
+            long len = (long)locked.Stride * locked.Height;
+            return new GraphicsStream(new UnmanagedMemoryStream((byte*)locked.Scan0, len, len, FileAccess.ReadWrite), locked.Scan0);
         }
 
         public static Texture FromFile(Device device, string file)

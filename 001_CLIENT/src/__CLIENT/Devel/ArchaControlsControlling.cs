@@ -42,8 +42,9 @@ namespace Archamon{
         NowPointMap = new Vector4(o.X + dir.X * t, Data.terenVyska, o.Z + dir.Z * t, 1);
       }
       NowPosMap = new Point((int)Math.Floor(NowPointMap.X / World.Unit), (int)Math.Floor(NowPointMap.Z / World.Unit));
-      NowHill = VXMaps.GetTerrDiff(Data.mapa.Teren, (Mapa.MapX + NowPosMap.X % Mapa.MapX) % Mapa.MapX * World.Unit,
-        (Mapa.MapY + NowPosMap.Y % Mapa.MapY) % Mapa.MapY * World.Unit);
+      int hx = NowPosMap.X, hy = NowPosMap.Y;
+      Mapa.GetOnlyMapXY(ref hx, ref hy);
+      NowHill = VXMaps.GetTerrDiff(Data.mapa.Teren, hx * World.Unit, hy * World.Unit);
 
       // klavesy
       if(VXKeys.KeyOne(Key.Return) && OnKeyPress != null) OnKeyPress("dalsi_kolo", null);

@@ -73,6 +73,7 @@ namespace Archamon {
                     if (mi.creId != 0) c = Data.GetNatColor(EngineCreature.GetCreature(mi.creId).Nation - 1);
                     b.SetPixel(i, MapaY - 1 - j, c);
                 }
+            if (Data.gameMap != null) Data.gameMap.Dispose();
             Data.gameMap = VXTextureEngine.LoadTextureFromImage(b);
             Data.gameMapLoc = new Rectangle(World.ScreenW - 130, World.ScreenH - 130, 120, 120);
         }
