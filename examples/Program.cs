@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Web;
+using System.Windows.Forms;
 using Britetix.LorleTo;
 using ZalviTo;
 
@@ -70,6 +72,71 @@ namespace ZalviToExample
             VXPackLoader loader = new VXPackLoader(dir + "hra", "tajne");
             Console.WriteLine("VXPackLoader:    hraci.txt = " + loader.LoadFileAsText("hraci.txt"));
             Directory.Delete(dir, true);
+
+            // VXTimer a World.CountFPSExactly (casovac kernel32, zde stand-in libkernel32.so)
+            VXTimer timer = new VXTimer();
+            timer.Start();
+            Thread.Sleep(100);
+            timer.RefreshTimer();
+            Console.WriteLine("VXTimer:         ElapsedTime {0:0.000} s, TotalTime {1:0.000} s, bezi: {2}", timer.ElapsedTime, timer.TotalTime, timer.IsRunningTimer);
+            timer.Stop();
+            Console.WriteLine("VXTimer:         po Stop bezi: {0}", timer.IsRunningTimer);
+            for (int i = 0; i < 5; i++)
+            {
+                World.CountFPSExactly();
+                Thread.Sleep(20);
+            }
+            Console.WriteLine("CountFPSExactly: FPSNow2 = " + World.FPSNow2);
+
+            Okno();
+        }
+
+        /// <summary>
+        /// NLWinForms v malem okne: seznam razeny klikem na sloupec, log, zalozky a tlacitko s otazkou.
+        /// </summary>
+        static void Okno()
+        {
+            NLWinForms.WaitingShow("Chvilku strpeni...", 240, true);
+            Form form = new Form { Text = "ZalviTo - NLWinForms", ClientSize = new Size(400, 330) };
+            TextBox log = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Bounds = new Rectangle(5, 215, 390, 110) };
+            TabControl tabs = new TabControl { Bounds = new Rectangle(5, 5, 280, 205) };
+            tabs.TabPages.Add(new TabPage("Poznamky") { Name = "poznamky" });
+            tabs.TabPages.Add(new TabPage("Seznam") { Name = "seznam" });
+            tabs.TabPages[0].Controls.Add(new Label { Text = "Seznam je na druhe zalozce.", AutoSize = true });
+            // seznam: text, cislo a datum; klik na sloupec radi (podruhe obracene)
+            ListView lv = new ListView { View = View.Details, FullRowSelect = true, Dock = DockStyle.Fill };
+            lv.Columns.Add("nazev", 80);
+            lv.Columns.Add("pocet", 60);
+            lv.Columns.Add("datum", 110);
+            string[] nazvy = { "kamen", "drevo", "zlato", "zelezo" };
+            int[] pocty = { 9, 100, 10, 25 };
+            int[] dny = { 0, -110, -65, -30 };
+            for (int i = 0; i < nazvy.Length; i++)
+                lv.Items.Add(new ListViewItem(new[] { nazvy[i], pocty[i].ToString(), new DateTime(2026, 3, 21).AddDays(dny[i]).ToShortDateString() }));
+            lv.ColumnClick += (s, e) =>
+            {
+                NLWinForms.SortListView(lv, e.Column, SortDataTypes.Autodetect);
+                NLWinForms.LogAdd(ref log, "serazeno podle '" + lv.Columns[e.Column].Text + "' (" + lv.Sorting + ")", true);
+            };
+            tabs.TabPages[1].Controls.Add(lv);
+            // tlacitko se obarvi, zepta se a odpoved zapise do logu
+            Button btn = new Button { Text = "Zeptat se", Bounds = new Rectangle(295, 30, 95, 30) };
+            btn.Click += (s, e) =>
+            {
+                NLWinForms.ButtonBackColor(ref btn, Color.LightGreen);
+                bool ano = NLWinForms.MessageAnoNe("Pokracovat ve hre?", "ZalviTo", false);
+                NLWinForms.LogAdd(ref log, "MessageAnoNe: " + (ano ? "Ano" : "Ne"), true);
+                NLWinForms.Message("Odpoved: " + (ano ? "Ano" : "Ne"), "ZalviTo", 0);
+                NLWinForms.ButtonBackColor(ref btn);
+            };
+            form.Controls.AddRange(new Control[] { tabs, btn, log });
+            NLWinForms.LogAdd(ref log, "AppAlreadyRunning: " + NLWinForms.AppAlreadyRunning(), true);
+            TabPage page = NLWinForms.FindTabPage(tabs, "Seznam");
+            tabs.SelectedTab = page;
+            NLWinForms.LogAdd(ref log, "FindTabPage('Seznam'): " + page.Text, false);
+            NLWinForms.LogAddTop(ref log, "=== Log prikladu ZalviTo (nahore) ===", false);
+            NLWinForms.WaitingClose();
+            Application.Run(form);
         }
     }
 }

@@ -200,13 +200,11 @@ namespace Microsoft.DirectX.Direct3D
 
     public enum FX { None = 0 }
 
-    /// <summary>Effect stand-in: keeps the source, the technique and the values set; passes draw nothing.</summary>
+    /// <summary>Effect stand-in: keeps the technique and the values set; passes draw nothing.</summary>
     public class Effect : IDisposable
     {
-        public readonly string Source;
         public EffectHandle Technique;
         private readonly System.Collections.Hashtable values = new System.Collections.Hashtable();
-        private Effect(string source) { Source = source; }
 
         public void SetValue(EffectHandle handle, Vector4 value) { values[handle.Name] = value; }
         public int Begin(FX flags) { return 1; }
@@ -217,7 +215,8 @@ namespace Microsoft.DirectX.Direct3D
         /// <summary>Reads the effect file (compiling HLSL is the renderer's job, which is not here).</summary>
         public static Effect FromFile(Device device, string file, object include, string skipConstants, ShaderFlags flags, object pool)
         {
-            return new Effect(System.IO.File.ReadAllText(TextureLoader.LocalPath(file)));
+            System.IO.File.ReadAllText(TextureLoader.LocalPath(file));
+            return new Effect();
         }
 
         public void Dispose() { }

@@ -239,6 +239,28 @@ namespace ArchamonTests
         }
     }
 
+    public class TimerTests
+    {
+        static float Elapsed(VXTimer t, int ms)
+        {
+            t.RefreshTimer();
+            System.Threading.Thread.Sleep(ms);
+            t.RefreshTimer();
+            return t.ElapsedTime;
+        }
+
+        [Fact]
+        public void ElapsedTimeIsPositiveAndGrowsWithLongerSleep()
+        {
+            VXTimer t = new VXTimer();
+            t.Start();
+            float shorter = Elapsed(t, 20), longer = Elapsed(t, 200);
+            Assert.True(shorter > 0);
+            Assert.True(longer > shorter);
+            Assert.True(t.TotalTime >= shorter + longer);
+        }
+    }
+
     public class MenuTests
     {
         [Fact]

@@ -1,7 +1,10 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 using ZalviTo;
 
@@ -113,6 +116,41 @@ namespace ArchamonTests
             NLSql.ConnectionString = string.Empty;
             Exception ex = Assert.ThrowsAny<Exception>(() => NLSql.Select("SELECT 1"));
             Assert.Contains("ConnectionsString", ex.Message);
+        }
+    }
+
+    public class NLWinFormsTests
+    {
+        static string Column(ListView lv, int col)
+        {
+            string s = string.Empty;
+            foreach (ListViewItem i in lv.Items) s += i.SubItems[col].Text + ";";
+            return s;
+        }
+
+        [Fact]
+        public void AutodetectSortsNumbersAndDatesByValueAndSecondCallReverses()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;   // datumy M/d/yyyy
+            try
+            {
+                ListView lv = new ListView { View = View.Details };
+                lv.CreateControl();   // Mono radi jen seznam s oknem
+                lv.Items.Add(new ListViewItem(new[] { "kamen", "9", "3/21/2026" }));
+                lv.Items.Add(new ListViewItem(new[] { "drevo", "100", "12/1/2025" }));
+                lv.Items.Add(new ListViewItem(new[] { "zlato", "10", "1/15/2026" }));
+                NLWinForms.SortListView(lv, 1, SortDataTypes.Autodetect);
+                Assert.Equal("9;10;100;", Column(lv, 1));
+                NLWinForms.SortListView(lv, 1, SortDataTypes.Autodetect);
+                Assert.Equal("100;10;9;", Column(lv, 1));
+                NLWinForms.SortListView(lv, 2, SortDataTypes.Autodetect);
+                Assert.Equal("12/1/2025;1/15/2026;3/21/2026;", Column(lv, 2));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 

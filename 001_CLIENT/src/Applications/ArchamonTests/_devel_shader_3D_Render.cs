@@ -44,8 +44,8 @@ namespace ArchamonTests
             bill.Render();
 
             World.StartSprites();
-            World.DrawFont(string.Format("FPS: {0}, efekty: {1} / {2}, filtry: {3}/{4}/{5}, srgb: {6}",
-                World.FPSNow, eff.Source.Length, eff2.Source.Length, filt1, filt2, filt3, srgb), "default", 5, 5, Color.White);
+            World.DrawFont(string.Format("FPS: {0}, filtry: {1}/{2}/{3}, srgb: {4}",
+                World.FPSNow, filt1, filt2, filt3, srgb), "default", 5, 5, Color.White);
             World.EndScene();
         }
     }
