@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -16,7 +17,7 @@ namespace ZalviToExample
     /// </summary>
     class Program
     {
-        static void Main()
+        static void Main(string[] args)
         {
             // NLTexts: cesty a soubory
             string file = @"C:\hra\data\hrad.tga";
@@ -88,7 +89,47 @@ namespace ZalviToExample
             }
             Console.WriteLine("CountFPSExactly: FPSNow2 = " + World.FPSNow2);
 
+            Sql(args.Length > 0 ? args[0] : "14330");
             Okno();
+        }
+
+        /// <summary>
+        /// NLSql na SQL Serveru na tomto pocitaci (zde stand-in ze stubs/SqlServer na danem portu): tabulka, dotazy, procedury.
+        /// </summary>
+        static void Sql(string port)
+        {
+            string cs = NLSql.ConnectionString = "server=127.0.0.1," + port + ";uid=sa;password=heslo;database=hra";
+            Console.WriteLine("Update:          vlozeno {0} radku", NLSql.Update("CREATE TABLE suroviny (id int, nazev nvarchar(20), pocet int, cena decimal(9,2)); "
+                + "INSERT INTO suroviny VALUES (1, 'drevo', 12, 2.5), (2, 'kamen', 7, 4.25), (3, 'zlato', 3, 99.9)"));
+            foreach (ArrayList r in NLSql.Select("SELECT nazev, pocet, cena FROM suroviny ORDER BY id"))
+                Console.WriteLine("Select:          " + string.Join(", ", r.ToArray()));
+            Console.WriteLine("Select_OneRow:   " + string.Join(", ", NLSql.Select_OneRow("SELECT id, nazev FROM suroviny WHERE id = 2").ToArray()));
+            Console.WriteLine("Select_OneCol:   " + string.Join(", ", NLSql.Select_OneCol("SELECT nazev FROM suroviny ORDER BY nazev DESC").ToArray()));
+            Console.WriteLine("Select_OneRowCol: " + NLSql.Select_OneRowCol("SELECT nazev FROM suroviny WHERE pocet = 7"));
+            Console.WriteLine("Select_Decimal:  " + NLSql.Select_Decimal("SELECT SUM(pocet * cena) FROM suroviny"));
+            NLSql.UseCzech = true;
+            Console.WriteLine("UseCzech Select: pocet surovin " + ((ArrayList)NLSql.Select("SELECT COUNT(*) FROM suroviny")[0])[0]);
+            NLSql.UseCzech = false;
+            Console.WriteLine("ExecuteScalar:   " + NLSql.ExecuteScalar(cs, "SELECT MAX(pocet) FROM suroviny"));
+            // ulozene procedury
+            NLSql.Update("CREATE PROCEDURE surovina @id int AS SELECT nazev, pocet FROM suroviny WHERE id = @id");
+            NLSql.Update("CREATE PROCEDURE pridej @kolik int AS UPDATE suroviny SET pocet = pocet + @kolik");
+            foreach (ArrayList r in NLSql.SelectSP("surovina", new[] { new SqlParameter("@id", 2) }))
+                Console.WriteLine("SelectSP:        " + string.Join(", ", r.ToArray()));
+            Console.WriteLine("ExecuteScalar SP: " + NLSql.ExecuteScalar(cs, "surovina", new[] { new SqlParameter("@id", 3) }));
+            Console.WriteLine("ExecuteNonQuery SP: zmeneno {0} radku", NLSql.ExecuteNonQuery(cs, "pridej", new[] { new SqlParameter("@kolik", 10) }));
+            SqlDataReader reader = NLSql.ExecuteReader(cs, "SELECT nazev, pocet FROM suroviny ORDER BY pocet");
+            while (reader.Read())
+                Console.WriteLine("ExecuteReader:   {0} = {1}", reader[0], reader[1]);
+            reader.Close();
+            try
+            {
+                NLSql.Select("SELECT * FROM neni");
+            }
+            catch (SqlException e)
+            {
+                Console.WriteLine("Chyba (tabulka neni): SqlException " + e.Number + ": " + e.Errors[0].Message);
+            }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -108,6 +109,40 @@ namespace ArchamonTests
         {
             Assert.Equal(7m, NLSql.GetDecimalFromSPResult(new ArrayList { new ArrayList { "7" } }, 1m));
             Assert.Equal(1m, NLSql.GetDecimalFromSPResult(new ArrayList(), 1m));
+        }
+
+        static string standIn;
+
+        /// <summary>NLSql na stand-inu SQL Serveru (stubs/SqlServer) na volnem portu tohoto pocitace.</summary>
+        static void ConnectToStandIn()
+        {
+            if (standIn == null)
+            {
+                SqlServerStandIn.TdsServer server = new SqlServerStandIn.TdsServer(0);
+                server.Start();
+                standIn = "server=127.0.0.1," + server.Port + ";uid=sa;password=x;database=hra";
+            }
+            NLSql.ConnectionString = standIn;
+        }
+
+        [Fact]
+        public void UpdateFillsTableThatSelectAndStoredProcedureRead()
+        {
+            ConnectToStandIn();
+            Assert.Equal(2m, NLSql.Update("CREATE TABLE hraci (id int, jmeno nvarchar(20)); INSERT INTO hraci VALUES (1, 'Karel'), (2, 'Vaclav')"));
+            ArrayList rows = NLSql.Select("SELECT id, jmeno FROM hraci ORDER BY id");
+            Assert.Equal(new ArrayList { 2, "Vaclav" }, rows[1]);
+            NLSql.Update("CREATE PROCEDURE hrac @id int AS SELECT jmeno FROM hraci WHERE id = @id");
+            ArrayList sp = NLSql.SelectSP("hrac", new[] { new SqlParameter("@id", 1) });
+            Assert.Equal(new ArrayList { new ArrayList { "Karel" } }, sp);
+        }
+
+        [Fact]
+        public void SelectFromMissingTableThrows()
+        {
+            ConnectToStandIn();
+            SqlException ex = Assert.Throws<SqlException>(() => NLSql.Select("SELECT * FROM neni"));
+            Assert.Contains("no such table: neni", ex.Message);
         }
 
         [Fact]
