@@ -75,7 +75,7 @@ namespace SqlServerStandIn
                         {
                             case 0x12: PreLogin(w); break;
                             case 0x10: packetSize = Login(msg, w); break;
-                            case 0x01: Batch(Encoding.Unicode.GetString(msg, BitConverter.ToInt32(msg, 0), msg.Length - BitConverter.ToInt32(msg, 0)), w); break;
+                            case 0x01: Batch(msg, w); break;
                             case 0x03: Rpc(msg, w); break;
                             case 0x06: Done(w, DONE, DONE_ATTN, 0, 0); break;
                             default: throw new NotSupportedException("TDS packet type 0x" + type.ToString("X2"));
@@ -173,9 +173,10 @@ namespace SqlServerStandIn
 
         #region Batch and RPC
 
-        private void Batch(string sql, BinaryWriter w)
+        private void Batch(byte[] msg, BinaryWriter w)
         {
-            sql = Regex.Replace(sql, @"^\s*SET\s+LANGUAGE\s+'(?:[^']|'')*'\s*;?", string.Empty, RegexOptions.IgnoreCase);
+            int pos = BitConverter.ToInt32(msg, 0);   // ALL_HEADERS
+            string sql = Regex.Replace(Encoding.Unicode.GetString(msg, pos, msg.Length - pos), @"^\s*SET\s+LANGUAGE\s+'(?:[^']|'')*'\s*;?", string.Empty, RegexOptions.IgnoreCase);
             Match proc = Regex.Match(sql, @"^\s*CREATE\s+PROC(?:EDURE)?\s+(\S+)(.*?)\bAS\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (proc.Success)
             {
