@@ -35,18 +35,24 @@ namespace ArchamonTests
             float min = 0, max = 0;
             Assert.Equal(1f, VXMaps.FindBorderHeight(map, 1f, ref min, ref max));   // prumery policek
             Assert.Equal(4f, VXMaps.GetTerrDiff(map, 2.5f, 2.5f));
+            World.Unit = 4f;                           // policko jine velikosti nez 2
+            map = BaseMapItem.CreateBaseMap(2, 2, 0f, 2, 1);
+            map[0, 0].pts[1].Y = map[0, 0].pts[3].Y = 4f;
+            Assert.Equal(2f, VXMaps.GetTerrHeight(map, 1f, 2f), 3);   // v pulce policka podel z
+            World.Unit = 2f;
         }
 
         [Fact]
-        public void SvetylkoLightsFlatMapFullyAndSlopesLess()
+        public void SvetylkoLightsSlopeToTheSunMostAndKeepsGammaForAllCells()
         {
             BaseMapItem[,] map = Map(4);
             VXSvetylko.ApplySvetylko(map, 30f, 10f, 1f);
             Assert.All(map.Cast(), b => Assert.Equal(255, b.osvit));
             map[2, 2].Y = 3f;
-            VXSvetylko.ApplySvetylko(map, 30f, 10f, 0f);
-            Assert.True(map[1, 2].osvit < 255);
-            Assert.Equal(255, map[0, 0].osvit);
+            VXSvetylko.ApplySvetylko(map, 30f, 10f, 50f);
+            Assert.Equal(255, map[1, 2].osvit);                 // svah ke slunci (podel x)
+            Assert.True(map[2, 2].osvit < map[0, 0].osvit);     // svah od slunce
+            Assert.Equal(map[0, 0].osvit, map[3, 3].osvit);     // gamma se nesnizi pro dalsi policka
         }
 
         [Fact]
@@ -62,6 +68,25 @@ namespace ArchamonTests
             Assert.Null(ObjVertex.GetTXPTexture(0, 8));
             Assert.Equal(new float[] { 0, 1, 0, 0, 1, 1, 1, 0 }, ObjVertex.GetTXPDefault());
             Assert.True(new BaseMapItem(0, 0, 0, 2) { }.texs.Length > 0);
+        }
+
+        [Fact]
+        public void BlurredEdgesMirrorEachOtherAndRoundingKeepsMinorityBlocks()
+        {
+            BaseMapItem[,] map = Map(5);
+            map[2, 2].texs[0] = 2;
+            VXMapping mp = new VXMapping(map, 8);
+            mp.CreateTXPMapBlurs(0, 1, 2, 3);
+            float min = mp.MinBorderBlur, max = mp.MaxBorderBlur, mid = mp.MinBlur;
+            Assert.Equal(ObjVertex.GetTXPTexture(3, 8, min, min, max, mid), map[2, 1].GetTxp(1));   // leva hrana
+            Assert.Equal(ObjVertex.GetTXPTexture(3, 8, min, min, mid, max), map[2, 3].GetTxp(1));   // prava = zrcadlo leve
+
+            map = Map(4);
+            map[0, 0].texs[0] = 2;                                      // blok 2x2 s jednim polickem
+            map[2, 2].texs[0] = map[2, 3].texs[0] = map[3, 2].texs[0] = 2;   // blok 2x2 se tremi
+            new VXMapping(map, 8).TXPMapRounding(2, 2);
+            Assert.Equal(1, map[1, 1].texs[0]);
+            Assert.Equal(2, map[3, 3].texs[0]);
         }
 
         [Fact]
@@ -127,7 +152,31 @@ namespace ArchamonTests
             Assert.Equal(0, World.TexCore_AddTexture(ref texs, t));
             Assert.Equal(1, World.TexCore_AddTexture(ref texs, t));
             Assert.ThrowsAny<Exception>(() => World.TexCore_AddTexture(ref texs, t));
+            texs[2] = t;                                                // plne pole
+            Assert.Equal(3, VXTexture.GetTexturesCount(texs));
+            Assert.ThrowsAny<Exception>(() => World.TexCore_AddTexture(ref texs, t));
             Assert.Equal(64, VXTextureEngine.GetTextureSizing(50));
+            Assert.Equal(2, VXTextureEngine.GetTextureSizing(2));
+            new VXTexture(null, "prazdna", VXTexStores.Unknown).Dispose();
+        }
+
+        [Fact]
+        public void SuperTextureHoldsTheAddedTextures()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tex_" + Guid.NewGuid());
+            Directory.CreateDirectory(dir);
+            string data = World.DirData;
+            World.DirData = dir;
+            World.Textures = null;
+            new Bitmap(4, 4).Save(Path.Combine(dir, "a.png"), ImageFormat.Png);
+            VXSuperTexture st = new VXSuperTexture(4, 4);
+            st.AddTexture("a.png", null, VXTexModes.Jpg, VXTextureDetail.High, false);
+            st.AddTexture("a.png", null, VXTexModes.Jpg, VXTextureDetail.High, false);
+            Assert.Equal(new Size(8, 8), VXTextureEngine.GetTextureSize(st.CreateSuperTexture()));
+            Assert.Equal(2, st.GetSuperTextureSize);
+            World.DirData = data;
+            World.Textures = null;
+            Directory.Delete(dir, true);
         }
     }
 
@@ -194,6 +243,18 @@ namespace ArchamonTests
             l.Enable_Exceptions = false;
             Assert.Null(l.LoadFile("c.txt"));
             Assert.ThrowsAny<Exception>(() => new VXPackLoader(dir + "data", "spatne"));
+            new Bitmap(4, 4).Save(dir + "t.png", ImageFormat.Png);
+            new Bitmap(8, 4).Save(dir + "anim.png", ImageFormat.Png);   // dva snimky 4x4
+            p = new VXPacking(dir, dir + "tex");
+            p.AddFile(dir + "t.png");
+            p.AddFile(dir + "anim.png");
+            p.FinishPacking();
+            World.Textures = null;
+            l = new VXPackLoader(dir + "tex", string.Empty);
+            Assert.Equal(0, VXTextureEngine.AddTexture(VXTexStores.Objects, l, "t.png", VXTexModes.Jpg, VXTextureDetail.High, false));
+            Assert.Equal(1, VXTextureEngine.AddTexture(VXTexStores.Objects, l, "anim.png", VXTexModes.Jpg, VXTextureDetail.High, true));
+            Assert.NotNull(World.Textures[2]);                          // vraci prvni snimek, druhy je za nim
+            World.Textures = null;
             Directory.Delete(dir, true);
         }
     }
@@ -219,6 +280,11 @@ namespace ArchamonTests
             b.GetEmptyObject(1, ref index, ref loaded);
             Assert.Equal(0, index);
             Assert.False(loaded);
+            for (int i = 0; i < 4; i++) b.AddBuffer(0, 0, "r" + i, null);   // radek jen pro 3
+            Assert.Equal("r2", b.GetBuffer(2, 0));
+            Assert.NotEqual(string.Empty, b.LastError);
+            b.AddBufferID(99, 0, 0, "bez_id", null);                     // ID v radku neni
+            Assert.Equal("r0", b.GetBuffer(0, 0));
         }
 
         [Fact]
@@ -295,6 +361,73 @@ namespace ArchamonTests
             menu.ControllingMenu(15, 15, 1, 2);   // klik pri jine aktivni urovni menu se nepocita
             menu.ShowMenu(1);
             Assert.Single(clicks);
+            menu.SetGrid(2, 2);
+            menu.AddDesk("d", 32, 10, 20, 4, 4, false);
+            Rectangle desk = menu.GetLastDesk;
+            menu.AddLabel("l", "text", "default", 3, 4, false);
+            VXControl label = (VXControl)menu.EditForm.Controls[menu.EditForm.Controls.Count - 1];
+            Assert.Equal(new Point(desk.X + 6, desk.Y + 8), new Point(label.Left, label.Top));   // mrizka, pak deska
+        }
+
+        [Fact]
+        public void SubMenuDrawsTheSavedScreenBehindItself()
+        {
+            System.Windows.Forms.Form form = new System.Windows.Forms.Form();
+            form.CreateControl();
+            World.dev_render = new Device(0, DeviceType.Hardware, form, CreateFlags.SoftwareVertexProcessing, new PresentParameters());
+            World.InitWorld(0, 0, 300, 300);
+            World.dev_key = new DeviceInput().DetectKeyboard(form);
+            World.dev_mouse = new DeviceInput().DetectMouse(form);
+            World.dev_render.Clear(ClearFlags.Target, Color.Red, 1f, 0);   // obrazovka pred menu
+            VXSubMenu sm = new VXSubMenu(World.dev_render, VXTextureEngine.LoadTextureFromImage(new Bitmap(4, 4)));
+            int frames = 0;
+            Color seen = Color.Empty;
+            sm.MenuCall += (s, e) =>
+            {
+                using (Bitmap b = new Bitmap(SurfaceLoader.SaveToStream(ImageFileFormat.Bmp, World.dev_render.GetBackBuffer(0, 0, BackBufferType.Mono))))
+                    seen = b.GetPixel(150, 150);
+            };
+            sm.MenuKeyTest += (s, e) =>
+            {
+                World.dev_render.Clear(ClearFlags.Target, Color.Blue, 1f, 0);
+                if (++frames == 2) sm.CancelMenu();
+            };
+            sm.ShowSubMenu(form);
+            Assert.Equal(Color.Red.ToArgb(), seen.ToArgb());   // ve 2. snimku pod menu ulozena obrazovka
+        }
+    }
+
+    public class SceneObjectTests
+    {
+        [Fact]
+        public void BillboardScalesAroundItselfAndModelMovesWithItsParts()
+        {
+            World.dev_render = null;
+            ObjBill bill = new ObjBill(null, 10, 0, 0, 1, 1);
+            bill.ScaleBill = new Microsoft.DirectX.Vector2(2, 2);
+            bill.MoveInVertexes(10, 0, 0, true);
+            Assert.Equal(8f, bill.billVertex.verts[0].X);               // 10 - 2 * 1
+            Assert.Equal(12f, bill.billVertex.verts[1].X);
+
+            ObjModel model = new ObjModel(0, 0, 0);
+            Microsoft.DirectX.Vector3 a = new Microsoft.DirectX.Vector3(0, 0, 0), b = new Microsoft.DirectX.Vector3(5, 0, 0);
+            model.AddTextureObj(new ObjTexture(a, a, a, a, null));
+            model.AddTextureObj(new ObjTexture(b, b, b, b, null));
+            model.MoveObject(1, 0, 0);
+            model.MoveObject(3, 0, 0);
+            Assert.Equal(3f, ((ObjTexture)model.GetObjs[0]).bod[0].X);
+            Assert.Equal(8f, ((ObjTexture)model.GetObjs[1]).bod[0].X);  // dily drzi svou vzdalenost
+            Assert.Equal(3f, model.Position.X);
+        }
+
+        [Fact]
+        public void SpotLightIsSwitchedOn()
+        {
+            World.dev_render = new Device(0, DeviceType.Hardware, new System.Windows.Forms.Form(), CreateFlags.SoftwareVertexProcessing, new PresentParameters());
+            VXLights.LightsStart();
+            VXLights.SetLightMain(Color.White, new Microsoft.DirectX.Vector3(0, -1, 0));
+            VXLights.SetLight(Color.White, new Microsoft.DirectX.Vector3(0, 5, 0), new Microsoft.DirectX.Vector3(0, -1, 0));
+            Assert.True(World.dev_render.Lights[1].Enabled);
         }
     }
 }

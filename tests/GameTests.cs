@@ -46,7 +46,7 @@ namespace ArchamonTests
             Assert.Equal(60, Data.mapa.MapaX);
             Assert.Equal(60, Mapa.MapY);
             Assert.True(VXMaps.PrumernaKopcovitost(Data.mapa.Teren) > 0);
-            Assert.Equal(5, Data.Segms.SegmCountX);
+            Assert.Equal(6, Data.Segms.SegmCountX);   // 60 policek po 10 = 6 segmentu az k okraji
             Assert.Equal(MapObjTypes.Zed, Data.mapa.GetMapItem(castle.X, castle.Y).objTyp);
             Assert.Equal(MapObjTypes.Zed, Data.mapa.GetMapItem(castle.X + 5, castle.Y + 3).objTyp);
             Assert.Equal(MapObjTypes.Material, Data.mapa.GetMapItem(castle.X + 10, castle.Y - 2).objTyp);

@@ -39,6 +39,8 @@ namespace ArchamonTests
             Assert.Equal("<b>y</b>", NLTexts.GetBetween(ref s, "<b>", "</b>", true, false));
             Assert.Equal("x<b>y</b>z", s);
             Assert.Equal(string.Empty, NLTexts.GetBetween(ref s, "{", "}", false, true));
+            Assert.Equal("<b>y</b>", NLTexts.GetBetween(ref s, "<b>", "</b>", true, true));
+            Assert.Equal("xz", s);   // odebrana i koncova slova
         }
 
         [Fact]
@@ -51,6 +53,8 @@ namespace ArchamonTests
             Assert.Equal("ab", NLTexts.RemoveEnd("abcd", 2));
             Assert.Equal("a", NLTexts.RemoveEnd("a", 5));
             Assert.Equal("ab", NLTexts.RemoveWebRems("a<!-- x -->b", false));
+            Assert.Equal("a--> b c", NLTexts.RemoveWebRems("a--> b<!-- x --> c", false));   // konec pred zacatkem
+            Assert.Equal("a<!-- b", NLTexts.RemoveWebRems("a<!-- b", false));                // neuzavreny
             Assert.True(NLTexts.IsBetween("x(abc)y", "(", ")", 2, 2));
             Assert.False(NLTexts.IsBetween("xabc)y", "(", ")", 2, 2));
             Assert.Equal(new ArrayList { "a", "b" }, NLTexts.ConvertStrToList("a\r\nb"));
@@ -152,6 +156,15 @@ namespace ArchamonTests
             Exception ex = Assert.ThrowsAny<Exception>(() => NLSql.Select("SELECT 1"));
             Assert.Contains("ConnectionsString", ex.Message);
         }
+
+        [Fact]
+        public void ConnectionStringGivenAsArgumentIsUsed()
+        {
+            ConnectToStandIn();
+            string conn = NLSql.ConnectionString;
+            NLSql.ConnectionString = string.Empty;
+            Assert.Equal(7L, Convert.ToInt64(NLSql.ExecuteScalar(conn, "SELECT 7")));
+        }
     }
 
     public class NLWinFormsTests
@@ -181,6 +194,15 @@ namespace ArchamonTests
                 Assert.Equal("100;10;9;", Column(lv, 1));
                 NLWinForms.SortListView(lv, 2, SortDataTypes.Autodetect);
                 Assert.Equal("12/1/2025;1/15/2026;3/21/2026;", Column(lv, 2));
+                foreach (int col in new[] { 1, 2 })   // cislo a datum v prvnim radku, prazdna bunka v dalsim
+                {
+                    lv = new ListView { View = View.Details };
+                    lv.CreateControl();
+                    lv.Items.Add(new ListViewItem(new[] { "kamen", "9", "3/21/2026" }));
+                    lv.Items.Add(new ListViewItem(new[] { "nic", "", "" }));
+                    NLWinForms.SortListView(lv, col, SortDataTypes.Autodetect);
+                    Assert.Equal("nic;kamen;", Column(lv, 0));
+                }
             }
             finally
             {
@@ -197,8 +219,22 @@ namespace ArchamonTests
             string file = Path.Combine(Path.GetTempPath(), "nlfiles_" + Guid.NewGuid() + ".dat");
             NLFiles.SaveBinaryFile(file, new ArrayList { "hrad", 12 });
             ArrayList back = (ArrayList)NLFiles.LoadBinaryFile(file);
-            File.Delete(file);
             Assert.Equal(new ArrayList { "hrad", 12 }, back);
+            NLFiles.SaveBinaryFile(file, new Uri("http://x.cz/"));   // typ, ktery zadny ulozeny soubor nema
+            Assert.ThrowsAny<Exception>(() => NLFiles.LoadBinaryFile(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void RunThreadingStartsBackgroundThread()
+        {
+            ManualResetEvent ran = new ManualResetEvent(false);
+            Thread t = new Thread(() => ran.Set());
+            t.IsBackground = true;
+            NLThreads.RunThreading(t, false);
+            Assert.True(ran.WaitOne(5000));
+            t.Join();
+            Assert.True(NLThreads.ThreadIsDead(t));
         }
 
         [Fact]

@@ -79,6 +79,7 @@ namespace Britetix.LorleTo
 			light.Attenuation1 = 0.01f;
 
 			World.dev_render.Lights[lightsCount].FromLight( light );
+			World.dev_render.Lights[lightsCount].Enabled = true;
 			lightsCount ++;
 		}
 	}

@@ -234,7 +234,7 @@ namespace Britetix.LorleTo
       float rz = z - mx * World.Unit;
       float a1 = TetragonV(map[mz,mx].pts[mapRule[0]].Y, map[mz,mx].pts[mapRule[1]].Y, rx, World.Unit );
       float a2 = TetragonV(map[mz,mx].pts[mapRule[2]].Y, map[mz,mx].pts[mapRule[3]].Y, rx, World.Unit );
-      return TetragonV(a1, a2, rz, 2f );
+      return TetragonV(a1, a2, rz, World.Unit );
     }
     public static float GetTerrDiff( BaseMapItem[,] map, float x, float z )
     {

@@ -148,7 +148,7 @@ namespace Britetix.LorleTo
           r1 = minBorder;
           r2 = minBorder;
           r3 = maxMinBorder;
-          r4 = minBorder;
+          r4 = maxBorder;
           isMap = true;
           break;
       }
@@ -187,7 +187,7 @@ namespace Britetix.LorleTo
     {
       BaseMapItem bmi = GetBMI(x,y);
       _txp = ObjVertex.GetTXPTexture(bmi.texs[ levelBase ], superTexSize, 0, 0, 0, 0 );
-      bmi.SetTxp(LevelOver, _txp);
+      bmi.SetTxp(levelOver, _txp);
       bmi.texs[levelOver] = 0;
     }
  
@@ -331,7 +331,7 @@ namespace Britetix.LorleTo
 
           cnt = TexBase;
             
-            if( area > 0 )
+            if( area > tol )
             {
               for( int x = 0; x < round; x ++ )
               {

@@ -54,8 +54,8 @@ namespace Britetix.LorleTo
     {
       this.SegmSizeX = segSizeX;
       this.SegmSizeY = segSizeY;
-      this.SegmCountX = maps.GetUpperBound(0) / segSizeX;
-      this.SegmCountY = maps.GetUpperBound(1) / segSizeY;
+      this.SegmCountX = maps.GetLength(0) / segSizeX;
+      this.SegmCountY = maps.GetLength(1) / segSizeY;
       
       segMap = new SegmentItem[SegmCountX, SegmCountY];
 

@@ -153,8 +153,14 @@ namespace Britetix.LorleTo
         public void FinishPacking()
         {
             VXPackHeader vph = new VXPackHeader(this.headFile, this.passw);
-            NLFiles.SaveBinaryFile(this.fileHead, vph);
-            this.fsData.Close();
+            try
+            {
+                NLFiles.SaveBinaryFile(this.fileHead, vph);
+            }
+            finally
+            {
+                this.fsData.Close();
+            }
         }
 
         /// <summary>
@@ -225,7 +231,7 @@ namespace Britetix.LorleTo
             }
             catch (Exception ex)
             {
-                throw new Exception("LorleTo.VXPack.VXPackLoader(): Chybny format hlavickoveho (header) souboru: " + ex.Message, ex.InnerException);
+                throw new Exception("LorleTo.VXPack.VXPackLoader(): Chybny format hlavickoveho (header) souboru: " + ex.Message, ex);
             }
         }
 

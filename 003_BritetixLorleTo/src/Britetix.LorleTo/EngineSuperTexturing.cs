@@ -52,7 +52,7 @@ namespace Britetix.LorleTo
         /// </summary>
         public void AddTexture(string fileTexture, VXPackLoader loader, VXTexModes texMode, VXTextureDetail texDetail, bool animated)
         {
-            VXTextureEngine.AddRealTex(loader, fileTexture, texMode, texDetail, animated);
+            this.texs.Add(VXTextureEngine.AddRealTex(loader, fileTexture, texMode, texDetail, animated).TextureImage);
         }
 
         /// <summary>
@@ -87,6 +87,7 @@ namespace Britetix.LorleTo
                     yy++;               
                 }
             }
+            g.Dispose();
 
             #region Save to MemoryStream
 

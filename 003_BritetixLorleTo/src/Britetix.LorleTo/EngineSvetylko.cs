@@ -39,7 +39,7 @@ namespace Britetix.LorleTo
             float dy = 1;
             float length0 = (float)Math.Sqrt(Math.Pow(this.xl, 2) + Math.Pow(this.yl, 2) + Math.Pow(this.zl, 2));
             float length1 = (float)Math.Sqrt(Math.Pow(dx, 2) + Math.Pow(dz, 2) + Math.Pow(dy, 2));
-            float angle = (xl * dy + yl * dz + zl * dy) / (length0 * length1);
+            float angle = (xl * dx + yl * dz + zl * dy) / (length0 * length1);
             return angle;
         }
 
@@ -63,7 +63,7 @@ namespace Britetix.LorleTo
                         bmi2 = mapa[x + 1, y];
                     else
                         bmi2 = mapa[0, y];
-                    if (y - 1 > 0)
+                    if (y > 0)
                         bmi3 = mapa[x, y - 1];
 
                     float v = vse.ColorizeMapItem(bmi, bmi2, bmi3);
@@ -77,11 +77,14 @@ namespace Britetix.LorleTo
                 {
                     BaseMapItem bmi = mapa[x, y];
                     int r = (int)(100 + 155 * stinece[x, y] / max);
+                    if (r < 0)
+                        r = 0;
 
-                    if ((int)gamma + r > 255)
-                        gamma = 255 - r;
+                    float g = gamma; // gamma pro toto policko
+                    if ((int)g + r > 255)
+                        g = 255 - r;
 
-                    bmi.osvit = (byte)(r + gamma);
+                    bmi.osvit = (byte)(r + g);
 			    }
         }
     }

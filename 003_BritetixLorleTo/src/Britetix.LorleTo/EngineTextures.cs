@@ -86,7 +86,7 @@ namespace Britetix.LorleTo
                 if (list[i] == null)
                     return i;
 
-            return 0;
+            return list.Length;
         }
 
         /// <summary>
@@ -123,7 +123,8 @@ namespace Britetix.LorleTo
         /// </summary>
         public void Dispose()
         {
-            this.TextureImage.Dispose();
+            if (this.TextureImage != null)
+                this.TextureImage.Dispose();
             this.textureSize = System.Drawing.Size.Empty;
         }
     }

@@ -118,6 +118,7 @@ namespace Britetix.LorleTo
 
 			fonts=new NameList();
 			fontsWin=new NameList();
+			__lastFontName="no_font_name";
 
 			MaterialDefault = new Material();
 			MaterialDefault.Diffuse=Color.FromArgb(255,255,255);
@@ -164,7 +165,10 @@ namespace Britetix.LorleTo
 				fontName="Arial";
 			System.Drawing.Font zf=new System.Drawing.Font(fontName,size);
 			if (bold) 
+			{
+				zf.Dispose();
 				zf=new System.Drawing.Font(fontName,size,FontStyle.Bold);
+			}
 			Microsoft.DirectX.Direct3D.Font fzf=new Microsoft.DirectX.Direct3D.Font(World.dev_render,zf);
 			fonts.Add(myName,fzf);
 			fontsWin.Add(myName,zf);
@@ -186,6 +190,7 @@ namespace Britetix.LorleTo
 					has=true;
 					break;
 				}
+			z.Dispose();
 			if (!has)
 			{
 				fontName=defName;
@@ -202,14 +207,17 @@ namespace Britetix.LorleTo
 			if (fonts.ContainsId(myName)) return;
 			System.Drawing.Font zf=new System.Drawing.Font(fontFamily,size);
 			if (bold) 
+			{
+				zf.Dispose();
 				zf=new System.Drawing.Font(fontFamily,size,FontStyle.Bold);
+			}
 			Microsoft.DirectX.Direct3D.Font fzf=new Microsoft.DirectX.Direct3D.Font(World.dev_render,zf);
 			fonts.Add(myName,fzf);
 			fontsWin.Add(myName,zf);
 		}
 		public static Microsoft.DirectX.Direct3D.Font GetFont(string myName)
 		{
-			if (myName==__lastFontName)
+			if (myName==__lastFontName && __lastFont!=null)
 				return __lastFont;
 			__lastFont=(Microsoft.DirectX.Direct3D.Font)fonts[myName];
 			__lastFontName=myName;

@@ -99,6 +99,7 @@ namespace Archamon{
     }
     internal void Bench_PLAY() {
       Cursor.Show();
+      if (bench_video == null && !LoadBenchVideo(null)) { Cursor.Hide(); return; } // zadne video
       if (bench_loaded) {
         ctrls.EnableControl = false;
 
@@ -133,6 +134,7 @@ namespace Archamon{
       ed.SetInfos(devVideo.GetGraphicCardName(),World.dev_render.AvailableTextureMemory,
         bench_label,GetAverageFps(),bench_totalFps);
       ed.ShowDialog();
+      ed.Dispose();
       Cursor.Hide();
       OnBenchEnding(0,null);
       ctrls.EnableControl = true;
@@ -184,11 +186,11 @@ namespace Archamon{
         bench_video.Add(vi);
       }
       if(bench_play && bench_video!=null) {
-        bench_p++;
         VideoItem vi = (VideoItem) bench_video[bench_p];
+        bench_p++;
         World.cam.X = vi.pos.X; World.cam.Y = vi.pos.Y; World.cam.Z = vi.pos.Z;
         World.AngleZX = vi.ang.X; World.AngleZY = vi.ang.Y;
-        if (bench_p >= bench_video.Count - 1) 
+        if (bench_p >= bench_video.Count) 
           Bench_PLAY_STOP();
       }
     }

@@ -36,17 +36,20 @@ namespace ZalviTo
         /// <returns></returns>
         public static object ExecuteScalar(string connString, string select)
         {
-            TestConnString ();
+            TestConnString (connString);
 
             SqlConnection myConnection = new SqlConnection (connString);
             SqlCommand myCommand = new SqlCommand (select, myConnection);
             myCommand.CommandType  = CommandType.Text;
             myConnection.Open ();
-
-            object val = myCommand.ExecuteScalar();
-
-            myConnection.Close ();
-            return val;
+            try
+            {
+                return myCommand.ExecuteScalar();
+            }
+            finally
+            {
+                myConnection.Close ();
+            }
         }
 
         /// <summary>
@@ -55,7 +58,7 @@ namespace ZalviTo
         /// <returns></returns>
         public static object ExecuteScalar(string connString, string spName ,SqlParameter[] pars)
         {
-            TestConnString ();
+            TestConnString (connString);
 
             SqlConnection myConnection = new SqlConnection (connString);
             SqlCommand myCommand = new SqlCommand (spName, myConnection);
@@ -69,9 +72,14 @@ namespace ZalviTo
             }
 			
             myConnection.Open ();
-            object val = myCommand.ExecuteScalar();
-            myConnection.Close ();
-            return val;
+            try
+            {
+                return myCommand.ExecuteScalar();
+            }
+            finally
+            {
+                myConnection.Close ();
+            }
         }
 
         /// <summary>
@@ -83,7 +91,7 @@ namespace ZalviTo
         /// <returns></returns>
         public static int ExecuteNonQuery(string connString, string spName, System.Data.SqlClient.SqlParameter[] pars)
         {
-            TestConnString ();
+            TestConnString (connString);
 
             SqlConnection myConnection = new SqlConnection (connString);
             SqlCommand myCommand = new SqlCommand (spName, myConnection);
@@ -97,15 +105,21 @@ namespace ZalviTo
             }
 
             myConnection.Open ();
-            object sloupec = myCommand.ExecuteNonQuery ();
+            object sloupec;
+            try
+            {
+                sloupec = myCommand.ExecuteNonQuery ();
+            }
+            finally
+            {
+                myConnection.Close ();
+            }
             decimal ret=0;
             try
             {
                 ret=decimal.Parse(sloupec.ToString());
             } 
             catch{}
-
-            myConnection.Close ();
 
             return (int)ret;
         }
@@ -118,14 +132,22 @@ namespace ZalviTo
         /// <returns></returns>
         public static decimal ExecuteNonQuery(string connString , string select)
         {
-            TestConnString ();
+            TestConnString (connString);
 
             SqlConnection myConnection = new SqlConnection (connString);
             SqlCommand myCommand = new SqlCommand (select, myConnection);
             myCommand.CommandType  = CommandType.Text;
             myConnection.Open ();
 
-            object pocet = myCommand.ExecuteNonQuery ();
+            object pocet;
+            try
+            {
+                pocet = myCommand.ExecuteNonQuery ();
+            }
+            finally
+            {
+                myConnection.Close ();
+            }
             decimal ret = 0;
 
             try
@@ -136,7 +158,6 @@ namespace ZalviTo
             {
 
             }
-            myConnection.Close ();
             return ret;
         }
 
@@ -149,7 +170,7 @@ namespace ZalviTo
         /// <returns></returns>
         public static SqlDataReader ExecuteReader(string connString , string spName, System.Data.SqlClient.SqlParameter[] pars)
         {
-            TestConnString ();
+            TestConnString (connString);
 
             SqlConnection myConnection = new SqlConnection (connString);
             SqlCommand myCommand = new SqlCommand (spName, myConnection);
@@ -163,7 +184,16 @@ namespace ZalviTo
             }
 
             OpenConnection (ref myConnection, "SP");
-            SqlDataReader read=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
+            SqlDataReader read;
+            try
+            {
+                read=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                myConnection.Close ();
+                throw;
+            }
             return read;
         }
 
@@ -175,7 +205,7 @@ namespace ZalviTo
         /// <returns></returns>
         public static SqlDataReader ExecuteReader(string connString , string select)
         {
-            TestConnString ();
+            TestConnString (connString);
 
             SqlConnection myConnection = new SqlConnection (connString);
             SqlCommand myCommand = new SqlCommand (select, myConnection);
@@ -184,14 +214,23 @@ namespace ZalviTo
             myCommand.Parameters.Clear();
 
             OpenConnection (ref myConnection, "SELECT");
-            SqlDataReader read=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
+            SqlDataReader read;
+            try
+            {
+                read=myCommand.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                myConnection.Close ();
+                throw;
+            }
             return read;
         }
 
         #region private
-        private static void TestConnString()
+        private static void TestConnString(string connString)
         {
-            if(ConnectionString == null || ConnectionString == string.Empty)
+            if(connString == null || connString == string.Empty)
             {
                 throw new System.Exception("ZalviTo.NLSql: Neni nastaven ConnectionsString (napr.: 'server=SERVER;uid=USER;password=PASS;database=DATABASE;' ), nelze se pripojit do databaze !");
             }
@@ -237,14 +276,20 @@ namespace ZalviTo
         {
             ArrayList zaznamy = new ArrayList();
             SqlDataReader myReader = ExecuteReader(ConnectionString, GetFullSelect ( select ));
-            while (myReader.Read())
+            try
             {
-                ArrayList zaznam = new ArrayList();
-                for (int i=0 ; i <myReader.FieldCount ; i++)
-                    zaznam.Add(myReader[i]);
-                zaznamy.Add(zaznam);
+                while (myReader.Read())
+                {
+                    ArrayList zaznam = new ArrayList();
+                    for (int i=0 ; i <myReader.FieldCount ; i++)
+                        zaznam.Add(myReader[i]);
+                    zaznamy.Add(zaznam);
+                }
             }
-            myReader.Close();
+            finally
+            {
+                myReader.Close();
+            }
             return zaznamy;
         }
 
@@ -257,12 +302,18 @@ namespace ZalviTo
         {
             ArrayList zaznamy = new ArrayList();
             SqlDataReader myReader = ExecuteReader(ConnectionString, GetFullSelect ( select ));
-            while (myReader.Read())
+            try
             {
-                for (int i=0 ; i <myReader.FieldCount ; i++)
-                    zaznamy.Add(myReader[i]);
+                if (myReader.Read())
+                {
+                    for (int i=0 ; i <myReader.FieldCount ; i++)
+                        zaznamy.Add(myReader[i]);
+                }
             }
-            myReader.Close();
+            finally
+            {
+                myReader.Close();
+            }
             return zaznamy;
         }
 
@@ -275,11 +326,17 @@ namespace ZalviTo
         {
             ArrayList zaznamy = new ArrayList();
             SqlDataReader myReader = ExecuteReader(ConnectionString, GetFullSelect ( select ));
-            while (myReader.Read())
+            try
             {
-                zaznamy.Add(myReader[0].ToString());
+                while (myReader.Read())
+                {
+                    zaznamy.Add(myReader[0].ToString());
+                }
             }
-            myReader.Close();
+            finally
+            {
+                myReader.Close();
+            }
             return zaznamy;
         }
 
@@ -292,11 +349,17 @@ namespace ZalviTo
         {
             string slouzec=string.Empty;
             SqlDataReader myReader = ExecuteReader(ConnectionString, GetFullSelect ( select ));
-            while (myReader.Read())
+            try
             {
-                slouzec = myReader[0].ToString();
+                if (myReader.Read())
+                {
+                    slouzec = myReader[0].ToString();
+                }
             }
-            myReader.Close();
+            finally
+            {
+                myReader.Close();
+            }
             return slouzec;
         }
 
@@ -338,14 +401,20 @@ namespace ZalviTo
         {
             ArrayList zaznamy = new ArrayList();
             SqlDataReader myReader = ExecuteReader(ConnectionString, spName, pars);
-            while (myReader.Read())
+            try
             {
-                ArrayList zaznam = new ArrayList();
-                for (int i=0 ; i <myReader.FieldCount ; i++)
-                    zaznam.Add(myReader[i]);
-                zaznamy.Add(zaznam);
+                while (myReader.Read())
+                {
+                    ArrayList zaznam = new ArrayList();
+                    for (int i=0 ; i <myReader.FieldCount ; i++)
+                        zaznam.Add(myReader[i]);
+                    zaznamy.Add(zaznam);
+                }
             }
-            myReader.Close();
+            finally
+            {
+                myReader.Close();
+            }
             return zaznamy;
         }
         #endregion

@@ -129,7 +129,7 @@ namespace ZalviTo
                 if(slovaVcetne)
                 {
                     if(endPos != -1)
-                        endPos += endWord.Length; // pro zacatek nemusi, idx by mel byt 0
+                        removeEndPoz = endPos += endWord.Length; // pro zacatek nemusi, idx by mel byt 0
                 }
                 else
                 {
@@ -192,7 +192,11 @@ namespace ZalviTo
                 if(pos==-1)
                     return obsah;
 
-                int pos2 = obsah.IndexOf(endWord)+endWord.Length;
+                int pos2 = obsah.IndexOf(endWord, pos + beginWord.Length);
+                if(pos2==-1) // neuzavreny komentar
+                    return obsah;
+
+                pos2 += endWord.Length;
                 obsah=obsah.Remove(pos,pos2-pos);
             }
             return obsah;
@@ -259,7 +263,7 @@ namespace ZalviTo
                              ,@"Ý","Y"
                              ,@"Ž","Z"
 
-                             ,"&#237;","í"
+                             ,"&#237;","i"
                              ,"&#225;","a" 
                          };
 

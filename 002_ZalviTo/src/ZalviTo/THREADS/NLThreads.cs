@@ -34,8 +34,8 @@ namespace ZalviTo
             if(thread == null)
                 return true;
 
-            if(thread.ThreadState == System.Threading.ThreadState.Stopped 
-                || thread.ThreadState == System.Threading.ThreadState.Aborted 
+            if((thread.ThreadState & System.Threading.ThreadState.Stopped) != 0 
+                || (thread.ThreadState & System.Threading.ThreadState.Aborted) != 0 
             )
                 return true;
             return false;
@@ -50,13 +50,13 @@ namespace ZalviTo
         {
             try
             {
-                if(thread.ThreadState == System.Threading.ThreadState.Unstarted)
+                if((thread.ThreadState & System.Threading.ThreadState.Unstarted) != 0)
                 {
                     thread.Start();
                 }
 
-                if( thread.ThreadState == System.Threading.ThreadState.Stopped 
-                 || thread.ThreadState == System.Threading.ThreadState.Aborted
+                if( (thread.ThreadState & System.Threading.ThreadState.Stopped) != 0 
+                 || (thread.ThreadState & System.Threading.ThreadState.Aborted) != 0
                 )
                 {
                     thread = null;

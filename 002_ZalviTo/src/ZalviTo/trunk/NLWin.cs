@@ -82,6 +82,7 @@ namespace ZalviTo
             Color backColor, Color foreColor, bool onTop, string fontName, int fontSize)
         {
             // hlaška že se něco děje na pozadí
+            WaitingClose();
             formw = new Form();
             Label labelw = new Label();
             formw.SuspendLayout();
@@ -225,8 +226,9 @@ namespace ZalviTo
             }
             public int Compare(object x, object y)
             {
-                decimal xx = decimal.Parse(((ListViewItem)x).SubItems[col].Text);
-                decimal yy = decimal.Parse(((ListViewItem)y).SubItems[col].Text);
+                decimal xx, yy; // co neni cislo, radi se jako 0
+                decimal.TryParse(((ListViewItem)x).SubItems[col].Text, out xx);
+                decimal.TryParse(((ListViewItem)y).SubItems[col].Text, out yy);
                 return desc * decimal.Compare(xx, yy);
             }
         }
@@ -244,8 +246,9 @@ namespace ZalviTo
             }
             public int Compare(object x, object y)
             {
-                DateTime xx = DateTime.Parse(((ListViewItem)x).SubItems[col].Text);
-                DateTime yy = DateTime.Parse(((ListViewItem)y).SubItems[col].Text);
+                DateTime xx, yy; // co neni datum, radi se jako DateTime.MinValue
+                DateTime.TryParse(((ListViewItem)x).SubItems[col].Text, out xx);
+                DateTime.TryParse(((ListViewItem)y).SubItems[col].Text, out yy);
                 return desc * DateTime.Compare(xx, yy);
             }
         }

@@ -164,9 +164,9 @@ using Microsoft.DirectX.Direct3D;
 					}
 				}
 			}
-			Center.X = (drawX+segSizeX/2)*World.Unit;
+			Center.X = drawX+(segSizeX/2)*World.Unit;
 			Center.Y = 0;
-			Center.Z = (drawY+segSizeY/2)*World.Unit;
+			Center.Z = drawY+(segSizeY/2)*World.Unit;
 		}
 
 		void EditVertex(

@@ -117,8 +117,10 @@ namespace Britetix.LorleTo.Objects
 				for(int i=0; i<4; i++)
 					o.bod[i].Subtract(rozdil);
 				// presun je normalne presouvan (posunut o rozdil vektoru)
-				o.MoveObject(x, y, z);
+				o.MoveObject(o.bod[0].X, o.bod[0].Y, o.bod[0].Z);
 			}
+			Position = new Vector3(x, y, z);
+			SetPosition(x, y, z);
 		}
 		public override void RotateObject(float radX, float radY, float radZ)
 		{

@@ -285,6 +285,11 @@ namespace Britetix.LorleTo
 		public void AddLabel(string ID,string text,string font,int x,int y,bool center)
 		{
 			if (editForm==null) return;
+			if(!center)
+			{
+				x*=GridX;
+				y*=GridY;
+			}
 			if(lastDesk!=Rectangle.Empty)
 			{
 				if (x!=int.MinValue) x+=lastDesk.X;
@@ -296,11 +301,6 @@ namespace Britetix.LorleTo
 				Point pos=VXControl.GetCenterPos(lastDesk,x,y,sizeFont.Width,sizeFont.Height);
 				x=pos.X;
 				y=pos.Y;
-			}
-			else
-			{
-				x*=GridX;
-				y*=GridY;
 			}
 			VXLabel label=new VXLabel(editForm,ID,font,text,x,y,TextColor);
 			label.menu=this;

@@ -115,6 +115,7 @@ namespace Archamon {
             TopMost = false;
             SuspendLayout();
             OnScreenSwitch(devVideo, e);
+            ResumeLayout();
             rendering.SetRendering();
             ctrls.EnableControl = true;
             if (bench != null) {

@@ -75,6 +75,7 @@ namespace Archamon {
                 }
             if (Data.gameMap != null) Data.gameMap.Dispose();
             Data.gameMap = VXTextureEngine.LoadTextureFromImage(b);
+            b.Dispose();
             Data.gameMapLoc = new Rectangle(World.ScreenW - 130, World.ScreenH - 130, 120, 120);
         }
     }

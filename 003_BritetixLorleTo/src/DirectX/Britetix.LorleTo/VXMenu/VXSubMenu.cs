@@ -34,6 +34,7 @@ namespace Britetix.LorleTo
 		{
 			int xc=0;
 			int yc=0;			
+			sub_world=true;
 			surf=World.dev_render.GetBackBuffer(0,0,Microsoft.DirectX.Direct3D.BackBufferType.Mono);
 			int gs;
 			Microsoft.DirectX.GraphicsStream gstream=surf.LockRectangle(
@@ -41,6 +42,8 @@ namespace Britetix.LorleTo
  			surf.UnlockRectangle();
 			backW=surf.Description.Width;
 			backH=surf.Description.Height;
+			// ulozi obrazovku jako pozadi menu
+			background=TextureLoader.FromStream(World.dev_render,SurfaceLoader.SaveToStream(ImageFileFormat.Bmp,surf));
 			System.Drawing.Point point;
 			do
 			{

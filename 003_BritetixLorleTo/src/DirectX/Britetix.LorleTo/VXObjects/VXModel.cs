@@ -36,6 +36,7 @@ namespace Britetix.LorleTo
 					//Nacte soubor v byte
 					byte[] bufferB=new byte[img.Length];
 					img.Read(bufferB,0,(int)img.Length);
+					img.Close();
 					tex.Filename=string.Format("#billboard_{0}_{1}",img.Length,Environment.TickCount);
 					tex.FilenameOnly=tex.Filename;
 					TextureSaveItem textureSaveItem=tex.CreateFromMe();

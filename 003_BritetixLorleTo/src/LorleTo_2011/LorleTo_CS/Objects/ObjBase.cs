@@ -357,6 +357,7 @@ namespace Britetix.LorleTo.Objects {
             float dist1 = DistanceFromCamera();
             float dist2 = ((ObjBase)obj1).DistanceFromCamera();
 
+            if (dist1 == dist2) return 0;
             if (dist1 >= dist2) return -1;
             else return 1;
         }
@@ -365,6 +366,10 @@ namespace Britetix.LorleTo.Objects {
             this.verts = null;
             if (vBuff != null) vBuff.Dispose();
             this.vBuff = null;
+            if (iBuff != null) iBuff.Dispose();
+            if (mesh != null) mesh.Dispose();
+            if (triangles != null) foreach (Triangle tri in triangles) if (tri != null) tri.Dispose();
+            if (xTriangles != null) foreach (XTriangle xtri in xTriangles) if (xtri != null) xtri.Dispose();
         }
     }
 

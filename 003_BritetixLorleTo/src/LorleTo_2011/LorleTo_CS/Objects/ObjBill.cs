@@ -72,14 +72,14 @@ namespace Britetix.LorleTo.Objects {
             float cz = z - this.z;
             Matrix m = Microsoft.DirectX.Matrix.Scaling(ScaleBill.X, ScaleBill.Y, ScaleBill.X);
             for (int i = 0; i < billVertex.verts.Length; i++) {
-                if (applyScale) {
-                    scaleVec.X = billVertex.verts[i].X;
-                    scaleVec.Y = billVertex.verts[i].Y;
-                    scaleVec.Z = billVertex.verts[i].Z;
+                if (applyScale) { // meritko kolem pozice billboardu
+                    scaleVec.X = billVertex.verts[i].X - this.x;
+                    scaleVec.Y = billVertex.verts[i].Y - this.y;
+                    scaleVec.Z = billVertex.verts[i].Z - this.z;
                     scaleVec.TransformCoordinate(m);
-                    billVertex.verts[i].X = scaleVec.X;
-                    billVertex.verts[i].Y = scaleVec.Y;
-                    billVertex.verts[i].Z = scaleVec.Z;
+                    billVertex.verts[i].X = scaleVec.X + this.x;
+                    billVertex.verts[i].Y = scaleVec.Y + this.y;
+                    billVertex.verts[i].Z = scaleVec.Z + this.z;
                 }
                 billVertex.verts[i].X += cx;
                 billVertex.verts[i].Y += cy;

@@ -59,7 +59,7 @@ namespace Britetix.LorleTo
             int posX = VXMouse.GetPosition.X;
             int posY = VXMouse.GetPosition.Y;
 
-            if (posX + posY != 0)
+            if (posX != 0 || posY != 0)
             {
                 World.AngleZX += -speed * posX;
                 World.AngleZY += speed * posY;

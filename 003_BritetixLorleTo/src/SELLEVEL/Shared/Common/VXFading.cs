@@ -32,6 +32,7 @@ namespace Britetix.LorleTo
             System.IO.MemoryStream stream = new System.IO.MemoryStream();
             img.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
             stream.Position = 0;
+            if (texFading != null) texFading.Dispose();
             texFading = VXTextureEngine.LoadTGATexture(stream);
             texFadingSize = VXTextureEngine.GetTextureSize(texFading);
             graph.Dispose(); img.Dispose(); stream.Close();
@@ -52,9 +53,9 @@ namespace Britetix.LorleTo
             if (timerFade == null)
             {
                 timerFade = new System.Windows.Forms.Timer();
-                timerFade.Interval = interval;
                 timerFade.Tick += new EventHandler(timerFade_Tick);
             }
+            timerFade.Interval = interval;
             timerFade.Start();
             Fading = true;
         }

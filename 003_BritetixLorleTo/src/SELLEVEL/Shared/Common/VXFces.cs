@@ -162,7 +162,7 @@ namespace Britetix.LorleTo
 
         public static bool IsRandomPerc(Random rnd, int pravdepodobnost)
         {
-            return rnd.Next(100) + 1 < pravdepodobnost;
+            return rnd.Next(100) + 1 <= pravdepodobnost;
         }
         #endregion
     }

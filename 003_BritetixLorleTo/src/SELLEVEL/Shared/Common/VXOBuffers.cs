@@ -218,6 +218,11 @@ namespace Britetix.LorleTo
         /// <param name="objekt"></param>
         public void AddBufferIndex(int index, int rowIndex, int typ, object obj, object obj2)
         {
+            if (index == int.MinValue) // plny radek nebo ID v radku neni
+            {
+                LastError = String.Format("LorleTo.VXOBuffer.AddBufferIndex(): v bufferu neni misto. Row={0}", rowIndex);
+                return;
+            }
             BuffItem buffItem = buffer[rowIndex, index];
             // fire event
             if (buffItem.Obj == null && UseEvents)

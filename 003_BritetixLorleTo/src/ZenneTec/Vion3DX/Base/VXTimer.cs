@@ -73,6 +73,7 @@ namespace Britetix.LorleTo
                 throw new InvalidOperationException("LorleTo.VXTimer: Chyba  při získávání poslední hodnoty časovače");
 
             lastTime = startTime;
+            uplynulyCas = startTime;
 
             isTimerRunning = true;
         }

@@ -120,6 +120,7 @@ namespace Britetix.LorleTo
 
             byte[] arrg = new byte[gs.Length];
             gs.Read(arrg, 0, (int)gs.Length);
+            gs.Close();
             
             mem    = new MemoryStream(arrg);
 
@@ -141,10 +142,8 @@ namespace Britetix.LorleTo
             {
                 byte[] arrg   = new byte[gs.Length];
                 gs.Read(arrg, 0, (int)gs.Length);
-                using(MemoryStream mem = new MemoryStream(arrg))
-                {
-                    retImg = Image.FromStream(mem);
-                }
+                // stream musi zustat otevreny po celou dobu zivota obrazku
+                retImg = Image.FromStream(new MemoryStream(arrg));
             }
 
             return retImg;
@@ -166,6 +165,7 @@ namespace Britetix.LorleTo
                                                      Pool.Managed, Filter.Box, Filter.Box, TgaTransColor);
 
                 retImg = VXTextureEngine.GetImageFromTexture(tex, false);
+                tex.Dispose();
             }
             else
                 retImg = Image.FromFile(file);
@@ -489,6 +489,7 @@ namespace Britetix.LorleTo
                     
                         MemoryStream ms = new MemoryStream();
                         subimage.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                        subimage.Dispose();
                         ms.Position = 0;
 
                         VXTextureEngine.TgaTransColor = System.Drawing.Color.Black.ToArgb();
@@ -514,6 +515,9 @@ namespace Britetix.LorleTo
 
                         ms.Close();
                     }
+                    img.Dispose();
+                    if(retVal >= 0)
+                        retTex = World.Textures[retVal];   // vraci prvni texturu clusteru
                 }
                 catch(Exception e)
                 {
@@ -525,7 +529,7 @@ namespace Britetix.LorleTo
                 try
                 {
                     ImageInformation imgInfo   = new ImageInformation();
-                    retTex   = LoadTexture(fi, loader, mode);
+                    retTex   = LoadTexture(isPack ? name : fi, loader, mode);
   
                 }
                 catch(Exception e)
@@ -625,6 +629,7 @@ namespace Britetix.LorleTo
             // Vitej korektnost !
             NLDraw.SetMyImageResolution(ref imgSource, 96f, 96f);
             gSite.DrawImage(imgSource, 0, 0, posRect, System.Drawing.GraphicsUnit.Pixel);
+            gSite.Dispose();
                 
             return imgDest;
         }
@@ -647,7 +652,7 @@ namespace Britetix.LorleTo
 
                 if(power < size)
                     retSize = power;
-                else if(retSize != 0)
+                else
                 {
                     retSize = power;
                     break;

@@ -136,8 +136,10 @@ namespace Archamon
 		{
 			try
 			{
+				Image old = img;
 				img = VXTextureEngine.LoadImage(name);
 				pictureBox1.Image = img;
+				if (old != null) old.Dispose();
 				pictureBox1.Refresh();
 			}
 			catch(Exception ex)
@@ -172,8 +174,10 @@ namespace Archamon
 				{
 					tbInfo.Text = String.Format("is_alpha: {0}, size: {1}x{2}", 
 						tex.IsAlpha, tex.TextureSize.Width, tex.TextureSize.Height);
+					Image old = img;
 					img = VXTextureEngine.GetImageFromTexture(tex.TextureImage, false);
 					pictureBox1.Image = img;
+					if (old != null) old.Dispose();
 					pictureBox1.Refresh();
 				}
 				tbInfo.Refresh();
@@ -195,11 +199,15 @@ namespace Archamon
 					bool convFF = name.EndsWith(".tga");
 					System.IO.MemoryStream mem = VXTextureEngine.__GetTextureStream(tex.TextureImage, convFF);
 					Texture t = VXTextureEngine.LoadTGATexture(mem);
+					Image old = img;
 					img = VXTextureEngine.GetImageFromTexture(t, convFF);
 					pictureBox1.Image = img;
+					if (old != null) old.Dispose();
 					pictureBox1.Refresh();
 					tbInfo.Text = String.Format("is_alpha: {0}, size: {1}x{2}", 
 						tex.IsAlpha, tex.TextureSize.Width, tex.TextureSize.Height);
+					t.Dispose();
+					tex.Dispose();
 				}
 				tbInfo.Refresh();
 			}
@@ -214,6 +222,7 @@ namespace Archamon
 		{
 			tbLog.Text = "";
 			tbLog.Refresh();
+			errors = 0;
 			// Init Device Video device
 			try
 			{
