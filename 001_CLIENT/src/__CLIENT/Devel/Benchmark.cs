@@ -99,7 +99,7 @@ namespace Archamon{
     }
     internal void Bench_PLAY() {
       Cursor.Show();
-      if (bench_video == null && !LoadBenchVideo(null)) { Cursor.Hide(); return; } // zadne video
+      if ((bench_video == null && !LoadBenchVideo(null)) || bench_video.Count == 0) { Cursor.Hide(); return; } // zadne video
       if (bench_loaded) {
         ctrls.EnableControl = false;
 

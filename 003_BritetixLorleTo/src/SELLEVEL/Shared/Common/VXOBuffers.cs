@@ -220,7 +220,7 @@ namespace Britetix.LorleTo
         {
             if (index == int.MinValue) // plny radek nebo ID v radku neni
             {
-                LastError = String.Format("LorleTo.VXOBuffer.AddBufferIndex(): v bufferu neni misto. Row={0}", rowIndex);
+                LastError = String.Format("LorleTo.VXOBuffer.AddBufferIndex(): radek je plny nebo v nem neni ID. Row={0}", rowIndex);
                 return;
             }
             BuffItem buffItem = buffer[rowIndex, index];
