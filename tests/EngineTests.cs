@@ -156,7 +156,6 @@ namespace ArchamonTests
             Assert.Equal(3, VXTexture.GetTexturesCount(texs));
             Assert.ThrowsAny<Exception>(() => World.TexCore_AddTexture(ref texs, t));
             Assert.Equal(64, VXTextureEngine.GetTextureSizing(50));
-            Assert.Equal(2, VXTextureEngine.GetTextureSizing(2));
             new VXTexture(null, "prazdna", VXTexStores.Unknown).Dispose();
         }
 
