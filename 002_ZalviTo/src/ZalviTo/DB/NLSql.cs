@@ -238,7 +238,6 @@ namespace ZalviTo
 
         private static void OpenConnection(ref SqlConnection myConnection, string fce)
         {
-            ConnectionState st =myConnection.State;
             try
             {
                 if(myConnection.State != ConnectionState.Open)

@@ -185,20 +185,16 @@ namespace ZalviTo
             string beginWord="<!--";
             string endWord="-->";
                 
-            if(!all || all )
-            {
-                int pos=0;			
-                pos=obsah.IndexOf(beginWord, pos);
-                if(pos==-1)
-                    return obsah;
+            int pos=obsah.IndexOf(beginWord);
+            if(pos==-1)
+                return obsah;
 
-                int pos2 = obsah.IndexOf(endWord, pos + beginWord.Length);
-                if(pos2==-1) // neuzavreny komentar
-                    return obsah;
+            int pos2 = obsah.IndexOf(endWord, pos + beginWord.Length);
+            if(pos2==-1) // neuzavreny komentar
+                return obsah;
 
-                pos2 += endWord.Length;
-                obsah=obsah.Remove(pos,pos2-pos);
-            }
+            pos2 += endWord.Length;
+            obsah=obsah.Remove(pos,pos2-pos);
             return obsah;
         }
 

@@ -88,7 +88,7 @@ namespace ZalviTo
             formw.SuspendLayout();
             // labelw
             labelw.Font = new Font(fontName, fontSize, FontStyle.Bold,
-                GraphicsUnit.Point, ((Byte)(238)));
+                GraphicsUnit.Point, 238);
             labelw.Text = text;
             labelw.TabIndex = 0;
             labelw.ForeColor = foreColor;
@@ -147,7 +147,7 @@ namespace ZalviTo
             // nebo nastavený na něco jiného viz SortDataTypes
             if (sortBy == SortDataTypes.Autodetect)
             {
-                string text = lv.Items[0].SubItems[column].Text.ToString();
+                string text = lv.Items[0].SubItems[column].Text;
                 // je to Decimal?
                 bool succeeded = false;
                 try
