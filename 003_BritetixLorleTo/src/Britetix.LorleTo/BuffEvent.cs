@@ -11,11 +11,11 @@ namespace Britetix.LorleTo
 		public string message;
 		public int CODE;
 
-		public BuffEvent(int index, int row, int cODE)
+		public BuffEvent(int index, int row, int code)
 		{
 			this.index = index;
 			this.row = row;
-			CODE = cODE;
+			CODE = code;
 		}
 	}
 }

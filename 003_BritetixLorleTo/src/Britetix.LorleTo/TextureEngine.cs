@@ -69,13 +69,13 @@ namespace Britetix.LorleTo
             {
                 case VXTexModes.Jpg:  // Jednoduché JPG textury -------------------------------------
                     if(isPack)
-                        texture = TextureLoader.FromStream(World.dev_render, (Stream)loader.LoadFile(name));
+                        texture = TextureLoader.FromStream(World.dev_render, loader.LoadFile(name));
                     else
                         texture = TextureLoader.FromFile  (World.dev_render, name);
                     break;
                 case VXTexModes.TGA:  // TGA -------------------------------------
                     if(isPack)
-                        texture = TextureLoader.FromStream(World.dev_render, (Stream)loader.LoadFile(name),
+                        texture = TextureLoader.FromStream(World.dev_render, loader.LoadFile(name),
                                                            0, 0, 9, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, 
                                                            Pool.Managed, Filter.None, Filter.Box, TgaTransColor);
                     else
@@ -84,7 +84,7 @@ namespace Britetix.LorleTo
                     break;
                 default:              // Klasicka textura ---------------------------------
                     if(isPack)
-                        texture = TextureLoader.FromStream (World.dev_render, (Stream)loader.LoadFile(name));
+                        texture = TextureLoader.FromStream (World.dev_render, loader.LoadFile(name));
                     else
                         texture = TextureLoader.FromFile (World.dev_render, name);
                     break;
@@ -102,7 +102,7 @@ namespace Britetix.LorleTo
         /// <returns>Instance třídy 'Microsoft.DirectX.Direct3D.Texture'.</returns>
         public static Texture LoadTGATexture(MemoryStream ms)
         {
-           return TextureLoader.FromStream(World.dev_render, (Stream)ms, 0, 0, 9, 0, Microsoft.DirectX.Direct3D.Format.A8B8G8R8, 
+           return TextureLoader.FromStream(World.dev_render, ms, 0, 0, 9, 0, Microsoft.DirectX.Direct3D.Format.A8B8G8R8, 
                Pool.Managed, Filter.None, Filter.Box, TgaTransColor);
         }
 
@@ -472,7 +472,7 @@ namespace Britetix.LorleTo
                 try
                 {
                     if(isPack)
-                        img = Image.FromStream((Stream)loader.LoadFile(name), true);
+                        img = Image.FromStream(loader.LoadFile(name), true);
                     else
                         img = VXTextureEngine.LoadImage(fi);
 

@@ -45,9 +45,9 @@ namespace Britetix.LorleTo
             if (!EnableControlKeys) return;
 
             // control keys
-            IsShift = (kb_state[Key.LeftShift] || kb_state[Key.RightShift]) ? true : false;
-            IsCtrl = (kb_state[Key.LeftControl] || kb_state[Key.RightControl]) ? true : false;
-            IsAlt = (kb_state[Key.LeftAlt] || kb_state[Key.RightAlt]) ? true : false;
+            IsShift = (kb_state[Key.LeftShift] || kb_state[Key.RightShift]);
+            IsCtrl = (kb_state[Key.LeftControl] || kb_state[Key.RightControl]);
+            IsAlt = (kb_state[Key.LeftAlt] || kb_state[Key.RightAlt]);
         }
 
         public static void EndKeyboard()

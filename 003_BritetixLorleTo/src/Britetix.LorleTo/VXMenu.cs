@@ -92,7 +92,7 @@ namespace Britetix.LorleTo
 		Image RotateImage(Image imgOriginal,float stupne)
 		{
 			Bitmap bmpOut=new Bitmap(imgOriginal);
-			Graphics g=Graphics.FromImage((Image)bmpOut);
+			Graphics g=Graphics.FromImage(bmpOut);
 			System.Drawing.Drawing2D.Matrix m=new System.Drawing.Drawing2D.Matrix();
 			m.Rotate(90f);
 			g.Transform=m;

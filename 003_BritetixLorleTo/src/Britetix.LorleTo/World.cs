@@ -126,7 +126,7 @@ namespace Britetix.LorleTo
 			MaterialDefault.Ambient=Color.FromArgb(255,255,255);
 			MaterialDefault.Emissive=Color.FromArgb(255,255,255);
 			
-			Random xxx=Britetix.LorleTo.World.MyRnd;
+			Random rnd=MyRnd;
 
 			SetRenderCull(Cull.None);
 			SetRender(true,true,true);

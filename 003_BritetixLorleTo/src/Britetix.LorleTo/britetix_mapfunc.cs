@@ -48,8 +48,8 @@ namespace Britetix.LorleTo
         polomer = VXFces.ToRadF( r );
         for( int p = 0; p < stred; p ++ )
         {
-          x = stred + (int)( Math.Sin( polomer ) * (float)p );
-          y = stred + (int)( Math.Cos( polomer ) * (float)p );
+          x = stred + (int)( Math.Sin( polomer ) * p );
+          y = stred + (int)( Math.Cos( polomer ) * p );
           vyska = maxVyska - (int)(maxVyska * Math.Sin( VXFces.ToRadF( 90.0f * ( (float)p / (float)stred ) ) ) );
           if( vyska > maxVyska-2 ) vyska = maxVyska-2;
           if( x < 0 || x > prumer || y < 0 || y > prumer ) continue;

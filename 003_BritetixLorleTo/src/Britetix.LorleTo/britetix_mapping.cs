@@ -180,7 +180,7 @@ namespace Britetix.LorleTo
       BaseMapItem bmi = GetBMI(x,y);
       _txp = ObjVertex.GetTXPTexture(newTex, superTexSize);
       bmi.SetTxp(levelBase, _txp);
-      bmi.texs[levelBase] = (short)newTex;
+      bmi.texs[levelBase] = newTex;
       return true;
     }
     public void ClearBlur( int x, int y, byte levelBase, byte levelOver )

@@ -41,7 +41,7 @@ namespace Britetix.LorleTo
     public float[] GetTxp( int level )
     {
       if( level >= txps.Length ) level = 0;
-      return (float[])txps[ (int)level ];
+      return (float[])txps[ level ];
     }
     public object[] GetTxps()
     {
@@ -66,11 +66,11 @@ namespace Britetix.LorleTo
     }
     public int GetLightedMap()
     {
-      return (int)Color.FromArgb( osvit, osvit, osvit ).ToArgb();
+      return Color.FromArgb( osvit, osvit, osvit ).ToArgb();
     }
     public static int GetLightedMap( byte osvit )
     {
-      return (int)Color.FromArgb( osvit, osvit, osvit ).ToArgb();
+      return Color.FromArgb( osvit, osvit, osvit ).ToArgb();
     }
     public byte osvit = 0;  // svetlost <0, 255>
 
@@ -87,7 +87,7 @@ namespace Britetix.LorleTo
     public static BaseMapItem ResetMapItemXZ( BaseMapItem item, int x, int z, float unit )
     {
       MapElementSize = unit;
-      float unitInt = (float)MapElementSize;
+      float unitInt = MapElementSize;
       float zacX = x * unitInt;
       float zacZ = z * unitInt;
       item.pts[0].X = zacX;

@@ -60,7 +60,7 @@ namespace Britetix.LorleTo.Objects {
         public bool[] meshAlpha;
         public Matrix MeshMatrix;
         public bool UseMeshMatrix;
-        // INIT вершин
+        // INIT vertexu
 
         public virtual void SetTexPlaceDefault() => txp = GetTexPlaceDefault();
 
@@ -161,7 +161,7 @@ namespace Britetix.LorleTo.Objects {
 
         public Vector3 GetMyPosition() => new Vector3(x, y, z);
 
-        // АДДИТАНЫ
+        // pridani do sveta
         public virtual void AddToWorld() => World.Universe.Add(this);
         public virtual void AddToWorld(ref ArrayList world) {
             if (world == null) world = new ArrayList();
@@ -185,7 +185,7 @@ namespace Britetix.LorleTo.Objects {
         public virtual void SetMatrix(Matrix matrix) => transmatrix = matrix;
         public virtual void RotateObject(float xRad, float yRad, float zRad) {
             Matrix temp;
-            // НАЗАД
+            // zpet do pocatku
             temp = Matrix.Translation(-x, -y, -z);
             temp *= Matrix.Scaling(Scale);
             temp *= Matrix.RotationX(xRad);
@@ -223,7 +223,7 @@ namespace Britetix.LorleTo.Objects {
             if (ColorEffs == (int)VXColorEffects.None)
                 device.RenderState.SourceBlend = Blend.SourceAlpha;
             else {
-                switch (ColorEffs) { // Проверка параметров цвета
+                switch (ColorEffs) { // podle barevneho efektu
                     case (int)VXColorEffects.AddColor:
                         device.RenderState.SourceBlend = Blend.InvSourceColor;
                         break;
@@ -301,7 +301,7 @@ namespace Britetix.LorleTo.Objects {
 
                 if (this.RenderType == VXRenderTypes.TexturedTriangles) {
                     foreach (XTriangle xtri in this.xTriangles) {
-                        // Если есть текстура, то задаем её и рендерим этот треугольник
+                        // jen trojuhelnik s texturou, tu nastavi a vykresli
                         if (xtri.myTexture == null) continue;
 
                         if (lichy != true)
@@ -408,7 +408,7 @@ namespace Britetix.LorleTo.Objects {
 
             Center.X = (first.X + second.X + third.X) / 3;
             Center.Y = (first.Y + second.Y + third.Y) / 3;
-            Center.Z = (first.Z + second.Z + third.Z) / 3; // Центр ищем без Math.сложный
+            Center.Z = (first.Z + second.Z + third.Z) / 3; // stred jako prumer vrcholu
 
             // Refreshing a buffer
             this.vBuff.SetData(this.verts, 0, LockFlags.None);
@@ -459,7 +459,7 @@ namespace Britetix.LorleTo.Objects {
 
             Center.X = (first.X + second.X + third.X) / 3;
             Center.Y = (first.Y + second.Y + third.Y) / 3;
-            Center.Z = (first.Z + second.Z + third.Z) / 3; // Центр ищем без Math.сложный
+            Center.Z = (first.Z + second.Z + third.Z) / 3; // stred jako prumer vrcholu
 
             // Refreshing a buffer
             this.vBuff.SetData(this.verts, 0, LockFlags.None);

@@ -8,9 +8,9 @@ using Microsoft.DirectX.Direct3D;
 	{
 		public Vector3[] bod;
 
-		private int __size;
+		private int quadCount;
 		public int TextureID;
-		private int foo;
+		private int vertsStart;
 
 		public ObjTexture(Vector3 bod1, 
 			Vector3 bod2, 
@@ -31,25 +31,25 @@ using Microsoft.DirectX.Direct3D;
 		public void RefreshTextureObj()
 		{
 			AddMap();
-			CreateTriangles(__size);
+			CreateTriangles(quadCount);
 		}
 
 		public void CreateTriangles()
 		{
-			base.CreateTriangles(__size);
+			base.CreateTriangles(quadCount);
 		}
 
 		public void RefreshTriangles()
 		{
-			base.RefreshTriangles(__size);
+			base.RefreshTriangles(quadCount);
 		}
 
 		public override void VertexBufferCreate()
 		{
-			verts = new CustomVertex.PositionColoredTextured[__size*4];
-			foo=0;
+			verts = new CustomVertex.PositionColoredTextured[quadCount*4];
+			vertsStart=0;
 			AddMap();
-			CreateTriangles(__size);
+			CreateTriangles(quadCount);
 			RenderType = VXRenderTypes.Triangles;
 			Inited = true;
 		}

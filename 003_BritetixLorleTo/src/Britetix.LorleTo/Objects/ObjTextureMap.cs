@@ -22,7 +22,7 @@ namespace Britetix.LorleTo.Objects
 			else
 				SetTexPlaceDefault();
 			SetMyTexture(texture);
-			__size = 1;
+			quadCount = 1;
 			Visible = true;
 			VertexBufferCreate();
 		}
@@ -36,7 +36,7 @@ namespace Britetix.LorleTo.Objects
 			int col = Color.FromArgb(o, o, o).ToArgb();
 			for (int i = 0; i < 4; i++)
 			{
-				verts[foo + i] = new CustomVertex.PositionColoredTextured(bod[i].X, bod[i].Y, bod[i].Z, col, txp[i * 2], txp[i * 2 + 1]);
+				verts[vertsStart + i] = new CustomVertex.PositionColoredTextured(bod[i].X, bod[i].Y, bod[i].Z, col, txp[i * 2], txp[i * 2 + 1]);
 			}
 		}
 

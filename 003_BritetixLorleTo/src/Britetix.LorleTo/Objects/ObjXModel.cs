@@ -38,7 +38,7 @@ namespace Britetix.LorleTo.Objects
 		public Vector3 RotateAnglesOrig;
 
 		// private code
-		private int __size = 0;
+		private int vertexCount = 0;
 		private int startTextures;
 		private Vector3 scaleVec;
 		
@@ -46,7 +46,7 @@ namespace Britetix.LorleTo.Objects
 		{
 			device = World.dev_render;
 			RenderType = VXRenderTypes.None;
-			__size=0;
+			vertexCount=0;
 		}
 		public ObjXModel(float x, float y, float z)
 		{
@@ -55,7 +55,7 @@ namespace Britetix.LorleTo.Objects
 			this.y = y;
 			this.z = z;
 			RenderType = VXRenderTypes.TexturedTriangles;
-			__size=0;
+			vertexCount=0;
 		}
 
 		public ObjXModel(ModelItem model, VXRenderTypes modelType, ref VXTexture[] textures, VXTextureDetail detail, byte billboard, bool normalizedMesh)

@@ -47,7 +47,7 @@ namespace Britetix.LorleTo.Objects
 				sverts[i].IsAlpha = tex!=null && tex.IsAlpha;
 				sverts[i].material = World.MaterialDefault;
 			}
-			__size = SuperVertex.GetVertexCount(sverts);
+			vertexCount = SuperVertex.GetVertexCount(sverts);
 			RenderType = VXRenderTypes.SuperVertex;
 			ComputeCenter();
 			if(billboard!=0 && modelObj.BillIndexes!=null && billboard<=modelObj.BillIndexes.Count)

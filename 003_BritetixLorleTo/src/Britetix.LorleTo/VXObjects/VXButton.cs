@@ -40,14 +40,14 @@ namespace Britetix.LorleTo
 			if (!only_image)
 			{
 				World.DrawSpriteVX(Back,Left,Top,Width,Height,
-					(int)Transparent);
+					Transparent);
 				World.NewSpritesLayer();
-				Color color=Color.FromArgb((int)Transparent,
+				Color color=Color.FromArgb(Transparent,
 											textColor.R,textColor.G,textColor.B);
 				World.DrawFont(Text,font,fontLoc.X,fontLoc.Y,color);
 			}
 			else World.DrawSpriteVX(Back,Left,Top,Width,Height,
-				(int)Transparent);
+				Transparent);
 		}
 		#endregion
 	} 

@@ -26,22 +26,22 @@ namespace Britetix.LorleTo
 		/// </summary>
 		public int Left
 		{
-			set { left=value; fLeft=(float)left;}
+			set { left=value; fLeft=left;}
 			get { return left;}
 		}
 		public int Top
 		{
-			set { top=value; fTop=(float)top;}
+			set { top=value; fTop=top;}
 			get { return top;}
 		}
 		public int Width
 		{
-			set { width=value;fWidth=(float)width;}
+			set { width=value;fWidth=width;}
 			get { return width;}
 		}
 		public int Height
 		{
-			set { height=value;fHeight=(float)height;}
+			set { height=value;fHeight=height;}
 			get { return height;}
 		}
 		/// <summary>
@@ -167,7 +167,7 @@ namespace Britetix.LorleTo
 		{
 			World.NewSpritesLayer();
 			//vrati zobrazeni polozek
-			World.DrawSprite(back.TextureImage,Left,Top,Width,Height,backSize,(int)Transparent);
+			World.DrawSprite(back.TextureImage,Left,Top,Width,Height,backSize,Transparent);
 			if (OnClick!=null)
 			{
 				if (mx>=Left && mx<=Right)

@@ -58,10 +58,10 @@ namespace Britetix.LorleTo
 					for(int yp=0;yp<menuHeight;yp++)
 					{
 						World.DrawSpriteVX(tex,Left+xp*tex_size,Top+yp*tex_size,
-							tex_size,tex_size,(int)Transparent);
+							tex_size,tex_size,Transparent);
 					}
 			}
-			else World.DrawSpriteVX(tex,Left,Top,Width,Height,(int)Transparent);
+			else World.DrawSpriteVX(tex,Left,Top,Width,Height,Transparent);
 			//okraje-vertikalni
 			tex=menu.texs[1];
 			for(int hci=0;hci<menuHeight;hci++)
@@ -70,15 +70,15 @@ namespace Britetix.LorleTo
 					0,0,szTex,Transparent);
 				World.DrawSpritePartVX(tex,Right-tex_size,Top+hci*tex_size,
 					tex_size,tex_size,tex_size*2,0,szTex,
-					(int)Transparent);
+					Transparent);
 			}
 			//okraje-horizontalni
 			for(int hci=0;hci<menuWidth;hci++)
 			{
 				World.DrawSpritePartVX(tex,Left+hci*tex_size,Top,tex_size,tex_size,
-					tex_size,0,szTex,(int)Transparent);
+					tex_size,0,szTex,Transparent);
 				World.DrawSpritePartVX(tex,Left+hci*tex_size,Bottom-tex_size,tex_size,tex_size,
-					tex_size*3,0,szTex,(int)Transparent);
+					tex_size*3,0,szTex,Transparent);
 			}
 			World.NewSpritesLayer();
 		}
