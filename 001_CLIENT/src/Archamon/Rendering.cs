@@ -236,14 +236,14 @@ namespace Archamon {
             int ht = 0;
             if (c.Hand == 0) ht = Data.TexsBuffer[99];
             else ht = c.HandTex;
-            string shapesa = string.Format("čas: {0:00.0}", c.Cas / 10f);
+            string shcasa = string.Format("čas: {0:00.0}", c.Cas / 10f);
             string shzdra = string.Format("zdr: {0} %", c.Zdr);
             string shenea = string.Format("ene: {0} %", c.Energie);
             string shtask = Creature.GetPraceText(c.Task);
             Color ctask = colZel;
             if (c.Task != 0) ctask = colZluta;
             if (ht != 0) World.DrawSprite(World.Textures[ht].TextureImage, cliX, cliY - 10, 50, 50, new Size(128, 128), 255);
-            DrawGText(shapesa, cliX + 50, cliY - 6, colZluta, 255);
+            DrawGText(shcasa, cliX + 50, cliY - 6, colZluta, 255);
             DrawGText(shenea, cliX + 50, cliY + 12, colZel, 255);
             DrawGText(shzdra, cliX + 120, cliY - 6, colCerv, 255);
             DrawGText(shtask, cliX + 120, cliY + 12, ctask, 255);

@@ -28,7 +28,6 @@ namespace ArchamonTests
         internal int mouseX = 400;
         internal int mouseY = 300;
 
-        private float xxx = 0;
         private bool fullscr = false;
 
         // Textury
@@ -156,7 +155,6 @@ namespace ArchamonTests
             int dy = 36;
 
             int _count=0;
-            int _pom = 0;
             // TITULEK
             menu.TextColor = Color.Yellow;
             menu.AddLabel("lab_title", "Zboží ve skladě", "archa_small", int.MinValue, py - 20 );
@@ -230,14 +228,14 @@ namespace ArchamonTests
             // Souradnice mysi
             Point _pos = Cursor.Position;
             _pos = PointToClient(_pos);
-            mouseX = (int)((float)_pos.X * World.ScreenRatio);
-            mouseY = (int)((float)_pos.Y * World.ScreenRatio);
+            mouseX = (int)(_pos.X * World.ScreenRatio);
+            mouseY = (int)(_pos.Y * World.ScreenRatio);
 
             World.StartSprites();
 
             // draw menu..
             menu.ShowMenu(1);
-            menu.ControllingMenu(mouseX, mouseY, (int)VXMouse.GetMouse(), 1);
+            menu.ControllingMenu(mouseX, mouseY, VXMouse.GetMouse(), 1);
 
             World.DrawFont(string.Format("fps: {0}, clicks: {1}",World.FPSNow , clicks), "default", 0, 0,  Color.White);
             World.DrawSprite(World.Textures[1].TextureImage, mouseX, mouseY, 42, 42, new Size(64, 64), 255);
@@ -295,14 +293,14 @@ namespace ArchamonTests
                 VXMouse.ScanMouse();
                 Point _pos = Cursor.Position;
                 _pos = PointToClient(_pos);
-                a = (int)((float)_pos.X * World.ScreenRatio);
-                b = (int)((float)_pos.Y * World.ScreenRatio);
+                a = (int)(_pos.X * World.ScreenRatio);
+                b = (int)(_pos.Y * World.ScreenRatio);
 
                 World.StartSprites();
                 World.DrawSprite(tx, 0, 0, width, height, new Size(width, height));
 
                 menu.ShowMenu(1);
-                menu.ControllingMenu(a, b, (int)VXMouse.GetMouse(), 1);
+                menu.ControllingMenu(a, b, VXMouse.GetMouse(), 1);
                 World.DrawSprite(World.Textures[0].TextureImage, a, b, 42, 42, new Size(64, 64), 255);
                 World.EndScene();
 
@@ -325,12 +323,11 @@ namespace ArchamonTests
          private void vxsm_MenuCall(object sender, EventArgs e)
         {
             menu.ShowMenu(1);
-            menu.ControllingMenu(mouseX, mouseY, (int)VXMouse.GetMouse(), 1);
+            menu.ControllingMenu(mouseX, mouseY, VXMouse.GetMouse(), 1);
             if (VXKeys.KeyOne(Key.Space)) vxsm.CancelMenu();
         }
         private void menu_OnClickButton(object sender, EventArgs e)
         {
-            string _sender = sender.ToString();
             clicks++;
             change_vals();
         }

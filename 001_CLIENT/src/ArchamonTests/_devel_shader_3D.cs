@@ -49,7 +49,6 @@ namespace ArchamonTests
         private int filt2;
         private int filt3;
         private bool srgb;
-        private float xxx=0;
         private Vector3 psmoke;
 
         private EffectHandle eh_ligDir;
@@ -151,7 +150,7 @@ namespace ArchamonTests
                 for (int j = 0; j < s; j++)
                 {
                     map[i, j].Y = 0;
-                    map[i, j].texs[0] = (short)1;
+                    map[i, j].texs[0] = 1;
                 }
             }
             VXMaps.AnalyzeTerrain(ref map, 1f,0);

@@ -44,7 +44,6 @@
       private int filt1 = 0,filt2 = 0,filt3 = 0;
       private bool srgb = false;
 
-      private float xxx;
 
       private Vector3 psmoke;
       private EffectHandle eh_ligDir,eh_ligAmb,eh_matSpecular,eh_matDiffuse,eh_tech_default;

@@ -7,7 +7,6 @@ namespace Archamon
 	using Britetix.LorleTo;
 	using Microsoft.DirectX;
 	using Microsoft.DirectX.Direct3D;
-	using Microsoft.DirectX.Direct3DX;
 
 	/// <summary>
 	/// Testovaci okno konzole
