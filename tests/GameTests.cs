@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using Archamon;
 using Britetix.LorleTo;
 using Xunit;
@@ -133,6 +134,34 @@ namespace ArchamonTests
             Assert.Equal(-0.5f, ((VideoItem)back[0]).ang.Y);
             Assert.False(new Saver().LoadGame("nic.sav"));
             Directory.Delete(Data.DirSaved, true);
+        }
+
+        [Fact]
+        public void ScreenSwitchTurnsControlsOffOnlyWhileTheBenchmarkPlays()
+        {
+            // hra jako GameArchamon.Init, jen zarizeni, Rendering a ovladani
+            GameArchamon game = new GameArchamon(new System.Windows.Forms.Form());
+            BindingFlags bf = BindingFlags.NonPublic | BindingFlags.Instance;
+            Action<string, object> set = (n, v) => typeof(GameArchamon).GetField(n, bf).SetValue(game, v);
+            Action<string, string> call = (n, a) => typeof(GameArchamon).GetMethod(n, bf).Invoke(game, new object[] { a, null });
+            World.dev_render = new Microsoft.DirectX.Direct3D.Device(0, Microsoft.DirectX.Direct3D.DeviceType.Hardware, game,
+                Microsoft.DirectX.Direct3D.CreateFlags.SoftwareVertexProcessing, new Microsoft.DirectX.Direct3D.PresentParameters());
+            set("devVideo", new DeviceVideo());
+            set("rendering", new Rendering(game));
+            set("ctrls", new ArchaControls(game, null));
+            game.OnScreenSwitch += delegate { };   // RunArchamon zde prepina rezim zarizeni
+            call("ctrls_OnStartSystem", "bench_startstop");   // F5: nahravani
+            call("bench_OnSwitchScreen", null);               // timerBenchMain po minute
+            Assert.True(Data.EnableControlling);
+            Benchmark bench = (Benchmark)typeof(GameArchamon).GetField("bench", bf).GetValue(game);
+            typeof(Benchmark).GetField("bench_play", bf).SetValue(bench, true);
+            call("bench_OnSwitchScreen", null);
+            Assert.False(Data.EnableControlling);
+            Data.EnableControlling = true;
+            foreach (string t in new[] { "timerBenchMain", "timerBenchVideo" })   // nahravani bez F5 nekonci
+                ((System.Windows.Forms.Timer)typeof(Benchmark).GetField(t, bf).GetValue(bench)).Stop();
+            ((System.Windows.Forms.Form)typeof(GameArchamon).GetField("floader", bf).GetValue(game)).Close();
+            game.Dispose();
         }
     }
 }

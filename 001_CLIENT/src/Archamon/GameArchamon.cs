@@ -120,7 +120,7 @@ namespace Archamon {
             ctrls.EnableControl = true;
             if (bench != null) {
                 bench.SetTimers(true);
-                ctrls.EnableControl = false;
+                ctrls.EnableControl = !bench.bench_play;
             }
             rendering.timersOn = true;
         }

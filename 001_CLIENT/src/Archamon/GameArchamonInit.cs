@@ -53,7 +53,7 @@ namespace Archamon {
         }
 
         /// <summary>
-        /// Benchmark vznika az s prvnim jeho prikazem (do te doby prepinani obrazovky nevypina ovladani).
+        /// Benchmark vznika az s prvnim jeho prikazem (prepinani obrazovky pak vypina ovladani jen pri prehravani).
         /// </summary>
         private void CreateBenchmark() {
             bench = new Benchmark(ctrls, devVideo);
